@@ -1,0 +1,6 @@
+using Core.BaseBroker;
+
+namespace Core.Setting.Future.Forms
+{
+	internal delegate void OnAcctListBack(AccRec[] accs);
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace Core.Setting.Future.SwitchInventory
+{
+	public enum SiMarket
+	{
+		[Description("台灣期貨")]
+		TwFut,
+		[Description("國外期貨")]
+		FrFut
+	}
+}

@@ -1,0 +1,8 @@
+namespace Core.Setting
+{
+	public interface IMode : ISettingItemSerializable
+	{
+		void Add(string modeName);
+		void Delete(string modeName);
+	}
+}

@@ -1,0 +1,8 @@
+namespace Core.Setting
+{
+	public interface ISettingItemSerializable
+	{
+		void FromString(string str);
+		string ToSerialize();
+	}
+}

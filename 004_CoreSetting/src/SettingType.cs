@@ -1,0 +1,9 @@
+namespace Core.Setting
+{
+	public enum SettingType
+	{
+		Stock,
+		Future,
+		None
+	}
+}

@@ -1,0 +1,332 @@
+namespace Core.Setting.Stock.Forms.LogUpload {
+    partial class LogUploadForm {
+        /// <summary>
+        /// 設計工具所需的變數。
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// 清除任何使用中的資源。
+        /// </summary>
+        /// <param name="disposing">如果應該處置 Managed 資源則為 true，否則為 false。</param>
+        protected override void Dispose(bool disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form 設計工具產生的程式碼
+
+        /// <summary>
+        /// 此為設計工具支援所需的方法 - 請勿使用程式碼編輯器
+        /// 修改這個方法的內容。
+        /// </summary>
+        private void InitializeComponent() {
+            this.txtSalesperson = new System.Windows.Forms.TextBox();
+            this.labSalesperson = new System.Windows.Forms.Label();
+            this.btnReset = new System.Windows.Forms.Button();
+            this.cbDontShow = new System.Windows.Forms.CheckBox();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.btnUpload = new System.Windows.Forms.Button();
+            this.rbtOther = new System.Windows.Forms.RadioButton();
+            this.rbtSetup = new System.Windows.Forms.RadioButton();
+            this.rbtOrder = new System.Windows.Forms.RadioButton();
+            this.rbtQM = new System.Windows.Forms.RadioButton();
+            this.rbtLogin = new System.Windows.Forms.RadioButton();
+            this.txtDescript = new System.Windows.Forms.TextBox();
+            this.txtTel = new System.Windows.Forms.TextBox();
+            this.txtMail = new System.Windows.Forms.TextBox();
+            this.txtName = new System.Windows.Forms.RichTextBox();
+            this.labDescript = new System.Windows.Forms.Label();
+            this.labCategory = new System.Windows.Forms.Label();
+            this.labTel = new System.Windows.Forms.Label();
+            this.labMail = new System.Windows.Forms.Label();
+            this.labName = new System.Windows.Forms.Label();
+            this.label1 = new System.Windows.Forms.Label();
+            this.tbBroker = new System.Windows.Forms.TextBox();
+            this.SuspendLayout();
+            // 
+            // txtSalesperson
+            // 
+            this.txtSalesperson.Location = new System.Drawing.Point(109, 87);
+            this.txtSalesperson.Name = "txtSalesperson";
+            this.txtSalesperson.Size = new System.Drawing.Size(196, 22);
+            this.txtSalesperson.TabIndex = 23;
+            // 
+            // labSalesperson
+            // 
+            this.labSalesperson.AutoSize = true;
+            this.labSalesperson.Font = new System.Drawing.Font("新細明體", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
+            this.labSalesperson.Location = new System.Drawing.Point(24, 91);
+            this.labSalesperson.Name = "labSalesperson";
+            this.labSalesperson.Size = new System.Drawing.Size(88, 16);
+            this.labSalesperson.TabIndex = 35;
+            this.labSalesperson.Text = "營業員　：";
+            // 
+            // btnReset
+            // 
+            this.btnReset.Location = new System.Drawing.Point(172, 379);
+            this.btnReset.Name = "btnReset";
+            this.btnReset.Size = new System.Drawing.Size(75, 33);
+            this.btnReset.TabIndex = 34;
+            this.btnReset.Text = "重新輸入";
+            this.btnReset.UseVisualStyleBackColor = true;
+            this.btnReset.Click += new System.EventHandler(this.btnReset_Click);
+            // 
+            // cbDontShow
+            // 
+            this.cbDontShow.AutoSize = true;
+            this.cbDontShow.Location = new System.Drawing.Point(27, 357);
+            this.cbDontShow.Name = "cbDontShow";
+            this.cbDontShow.Size = new System.Drawing.Size(108, 16);
+            this.cbDontShow.TabIndex = 32;
+            this.cbDontShow.Text = "不預覽直接傳送";
+            this.cbDontShow.UseVisualStyleBackColor = true;
+            this.cbDontShow.CheckedChanged += new System.EventHandler(this.cbDontShow_CheckedChanged);
+            // 
+            // btnCancel
+            // 
+            this.btnCancel.Location = new System.Drawing.Point(266, 379);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(75, 33);
+            this.btnCancel.TabIndex = 36;
+            this.btnCancel.Text = "取消";
+            this.btnCancel.UseVisualStyleBackColor = true;
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+            // 
+            // btnUpload
+            // 
+            this.btnUpload.Location = new System.Drawing.Point(78, 379);
+            this.btnUpload.Name = "btnUpload";
+            this.btnUpload.Size = new System.Drawing.Size(75, 33);
+            this.btnUpload.TabIndex = 33;
+            this.btnUpload.Text = "預覽";
+            this.btnUpload.UseVisualStyleBackColor = true;
+            this.btnUpload.Click += new System.EventHandler(this.btnUpload_Click);
+            // 
+            // rbtOther
+            // 
+            this.rbtOther.AutoSize = true;
+            this.rbtOther.Checked = true;
+            this.rbtOther.Font = new System.Drawing.Font("新細明體", 11F);
+            this.rbtOther.Location = new System.Drawing.Point(351, 156);
+            this.rbtOther.Name = "rbtOther";
+            this.rbtOther.Size = new System.Drawing.Size(55, 19);
+            this.rbtOther.TabIndex = 29;
+            this.rbtOther.TabStop = true;
+            this.rbtOther.Text = "其他";
+            this.rbtOther.UseVisualStyleBackColor = true;
+            // 
+            // rbtSetup
+            // 
+            this.rbtSetup.AutoSize = true;
+            this.rbtSetup.Font = new System.Drawing.Font("新細明體", 11F);
+            this.rbtSetup.Location = new System.Drawing.Point(290, 156);
+            this.rbtSetup.Name = "rbtSetup";
+            this.rbtSetup.Size = new System.Drawing.Size(55, 19);
+            this.rbtSetup.TabIndex = 28;
+            this.rbtSetup.Text = "設定";
+            this.rbtSetup.UseVisualStyleBackColor = true;
+            // 
+            // rbtOrder
+            // 
+            this.rbtOrder.AutoSize = true;
+            this.rbtOrder.Font = new System.Drawing.Font("新細明體", 11F);
+            this.rbtOrder.Location = new System.Drawing.Point(227, 156);
+            this.rbtOrder.Name = "rbtOrder";
+            this.rbtOrder.Size = new System.Drawing.Size(55, 19);
+            this.rbtOrder.TabIndex = 27;
+            this.rbtOrder.Text = "下單";
+            this.rbtOrder.UseVisualStyleBackColor = true;
+            // 
+            // rbtQM
+            // 
+            this.rbtQM.AutoSize = true;
+            this.rbtQM.Font = new System.Drawing.Font("新細明體", 11F);
+            this.rbtQM.Location = new System.Drawing.Point(174, 156);
+            this.rbtQM.Name = "rbtQM";
+            this.rbtQM.Size = new System.Drawing.Size(55, 19);
+            this.rbtQM.TabIndex = 26;
+            this.rbtQM.Text = "行情";
+            this.rbtQM.UseVisualStyleBackColor = true;
+            // 
+            // rbtLogin
+            // 
+            this.rbtLogin.AutoSize = true;
+            this.rbtLogin.Font = new System.Drawing.Font("新細明體", 11F);
+            this.rbtLogin.Location = new System.Drawing.Point(113, 156);
+            this.rbtLogin.Name = "rbtLogin";
+            this.rbtLogin.Size = new System.Drawing.Size(55, 19);
+            this.rbtLogin.TabIndex = 24;
+            this.rbtLogin.Text = "登入";
+            this.rbtLogin.UseVisualStyleBackColor = true;
+            // 
+            // txtDescript
+            // 
+            this.txtDescript.Font = new System.Drawing.Font("新細明體", 11F);
+            this.txtDescript.Location = new System.Drawing.Point(27, 222);
+            this.txtDescript.Multiline = true;
+            this.txtDescript.Name = "txtDescript";
+            this.txtDescript.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtDescript.Size = new System.Drawing.Size(381, 107);
+            this.txtDescript.TabIndex = 30;
+            // 
+            // txtTel
+            // 
+            this.txtTel.Location = new System.Drawing.Point(306, 15);
+            this.txtTel.Name = "txtTel";
+            this.txtTel.Size = new System.Drawing.Size(109, 22);
+            this.txtTel.TabIndex = 18;
+            // 
+            // txtMail
+            // 
+            this.txtMail.Font = new System.Drawing.Font("新細明體", 10F);
+            this.txtMail.Location = new System.Drawing.Point(109, 49);
+            this.txtMail.Name = "txtMail";
+            this.txtMail.Size = new System.Drawing.Size(303, 23);
+            this.txtMail.TabIndex = 21;
+            // 
+            // txtName
+            // 
+            this.txtName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.txtName.Font = new System.Drawing.Font("新細明體", 10F);
+            this.txtName.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            this.txtName.Location = new System.Drawing.Point(109, 14);
+            this.txtName.Name = "txtName";
+            this.txtName.Size = new System.Drawing.Size(99, 23);
+            this.txtName.TabIndex = 17;
+            this.txtName.Text = "";
+            // 
+            // labDescript
+            // 
+            this.labDescript.AutoSize = true;
+            this.labDescript.Font = new System.Drawing.Font("新細明體", 12F);
+            this.labDescript.Location = new System.Drawing.Point(24, 191);
+            this.labDescript.Name = "labDescript";
+            this.labDescript.Size = new System.Drawing.Size(88, 16);
+            this.labDescript.TabIndex = 25;
+            this.labDescript.Text = "問題描述：";
+            // 
+            // labCategory
+            // 
+            this.labCategory.AutoSize = true;
+            this.labCategory.Font = new System.Drawing.Font("新細明體", 12F);
+            this.labCategory.Location = new System.Drawing.Point(24, 126);
+            this.labCategory.Name = "labCategory";
+            this.labCategory.Size = new System.Drawing.Size(88, 16);
+            this.labCategory.TabIndex = 22;
+            this.labCategory.Text = "券商　　：";
+            // 
+            // labTel
+            // 
+            this.labTel.AutoSize = true;
+            this.labTel.Font = new System.Drawing.Font("新細明體", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
+            this.labTel.Location = new System.Drawing.Point(212, 18);
+            this.labTel.Name = "labTel";
+            this.labTel.Size = new System.Drawing.Size(88, 16);
+            this.labTel.TabIndex = 20;
+            this.labTel.Text = "連絡電話：";
+            // 
+            // labMail
+            // 
+            this.labMail.AutoSize = true;
+            this.labMail.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
+            this.labMail.Font = new System.Drawing.Font("Times New Roman", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labMail.Location = new System.Drawing.Point(23, 53);
+            this.labMail.Name = "labMail";
+            this.labMail.Size = new System.Drawing.Size(91, 19);
+            this.labMail.TabIndex = 19;
+            this.labMail.Text = " E-Mail 　：";
+            // 
+            // labName
+            // 
+            this.labName.AutoSize = true;
+            this.labName.Font = new System.Drawing.Font("新細明體", 12F);
+            this.labName.Location = new System.Drawing.Point(24, 18);
+            this.labName.Name = "labName";
+            this.labName.Size = new System.Drawing.Size(88, 16);
+            this.labName.TabIndex = 16;
+            this.labName.Text = "姓名　　：";
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Font = new System.Drawing.Font("新細明體", 12F);
+            this.label1.Location = new System.Drawing.Point(24, 158);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(88, 16);
+            this.label1.TabIndex = 37;
+            this.label1.Text = "問題類型：";
+            // 
+            // tbBroker
+            // 
+            this.tbBroker.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.tbBroker.Font = new System.Drawing.Font("新細明體", 10F);
+            this.tbBroker.Location = new System.Drawing.Point(109, 123);
+            this.tbBroker.Name = "tbBroker";
+            this.tbBroker.ReadOnly = true;
+            this.tbBroker.Size = new System.Drawing.Size(299, 23);
+            this.tbBroker.TabIndex = 38;
+            this.tbBroker.MouseClick += new System.Windows.Forms.MouseEventHandler(this.tbBroker_MouseClick);
+            // 
+            // LogUploadForm
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(433, 431);
+            this.Controls.Add(this.tbBroker);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.txtSalesperson);
+            this.Controls.Add(this.labSalesperson);
+            this.Controls.Add(this.btnReset);
+            this.Controls.Add(this.cbDontShow);
+            this.Controls.Add(this.btnCancel);
+            this.Controls.Add(this.btnUpload);
+            this.Controls.Add(this.rbtOther);
+            this.Controls.Add(this.rbtSetup);
+            this.Controls.Add(this.rbtOrder);
+            this.Controls.Add(this.rbtQM);
+            this.Controls.Add(this.rbtLogin);
+            this.Controls.Add(this.txtDescript);
+            this.Controls.Add(this.txtTel);
+            this.Controls.Add(this.txtMail);
+            this.Controls.Add(this.txtName);
+            this.Controls.Add(this.labDescript);
+            this.Controls.Add(this.labCategory);
+            this.Controls.Add(this.labTel);
+            this.Controls.Add(this.labMail);
+            this.Controls.Add(this.labName);
+            this.Name = "LogUploadForm";
+            this.Text = "【證】Log上傳";
+            this.TopMost = true;
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+        #endregion
+
+        private System.Windows.Forms.TextBox txtSalesperson;
+        private System.Windows.Forms.Label labSalesperson;
+        private System.Windows.Forms.Button btnReset;
+        private System.Windows.Forms.CheckBox cbDontShow;
+        private System.Windows.Forms.Button btnCancel;
+        private System.Windows.Forms.Button btnUpload;
+        private System.Windows.Forms.RadioButton rbtOther;
+        private System.Windows.Forms.RadioButton rbtSetup;
+        private System.Windows.Forms.RadioButton rbtOrder;
+        private System.Windows.Forms.RadioButton rbtQM;
+        private System.Windows.Forms.RadioButton rbtLogin;
+        private System.Windows.Forms.TextBox txtDescript;
+        private System.Windows.Forms.TextBox txtTel;
+        private System.Windows.Forms.TextBox txtMail;
+        private System.Windows.Forms.RichTextBox txtName;
+        private System.Windows.Forms.Label labDescript;
+        private System.Windows.Forms.Label labCategory;
+        private System.Windows.Forms.Label labTel;
+        private System.Windows.Forms.Label labMail;
+        private System.Windows.Forms.Label labName;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.TextBox tbBroker;
+    }
+}

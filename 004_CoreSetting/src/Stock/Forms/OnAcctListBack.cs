@@ -1,0 +1,6 @@
+using Core.BaseBroker;
+
+namespace Core.Setting.Stock.Forms
+{
+	internal delegate void OnAcctListBack(AccRec[] accs);
+}

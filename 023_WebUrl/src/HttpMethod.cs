@@ -1,0 +1,13 @@
+namespace WebUrl
+{
+    /// <summary>
+    /// Http 請求方式
+    /// </summary>
+    public enum HttpMethod
+    {
+        Get,
+        Post,
+        Put,
+        Delete
+    }
+}
