@@ -10,8 +10,7 @@ namespace Core.BusinessLogic.Concession
         protected override void LoadRule()
         {
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            // BaseDirectory ends with a separator, so the file name is appended directly.
-            this.LoadRuleFromFile($"{baseDir}{RuleFileName}");
+            this.LoadRuleFromFile(Path.Combine(baseDir, RuleFileName));
         }
 
         protected virtual void LoadRuleFromFile(string filePath)

@@ -102,7 +102,7 @@ namespace Core.BusinessLogic.Concession
             {
                 newPrice = rank.Top;
                 // 跑過價格間的未跳動價
-                newStep = (int) Math.Ceiling((rank.Top - price) / rank.UnitPrice);
+                newStep = (int) Math.Ceiling(Math.Round((rank.Top - price) / rank.UnitPrice, 9));
             }
             return GetPositivePrice(node.Next, newPrice, step - newStep);
         }
@@ -125,7 +125,7 @@ namespace Core.BusinessLogic.Concession
                 // steps.
                 newPrice = rank.Under;
                 // 跑過價格間的未跳動價
-                newStep = (int)Math.Ceiling((price - rank.Under) / rank.UnitPrice);
+                newStep = (int)Math.Ceiling(Math.Round((price - rank.Under) / rank.UnitPrice, 9));
             }
             return GetReversePrice(node.Previous, newPrice, step - newStep);
         }
