@@ -118,7 +118,7 @@ namespace Core.BaseBroker
         protected virtual string SymbolConverterXMLPath
         {
             // "<BrokerID>_ConvertSheet.xml" in the application base directory.
-            get { return AppDomain.CurrentDomain.BaseDirectory + String.Format("{0}_ConvertSheet.xml", BrokerID); }
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, String.Format("{0}_ConvertSheet.xml", BrokerID)); }
         }
 
         public virtual void Init(string title)

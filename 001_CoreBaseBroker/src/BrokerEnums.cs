@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using KWCommon;
 
 namespace Core.BaseBroker
 {
@@ -35,7 +34,8 @@ namespace Core.BaseBroker
         Market,
         Stop,
         Limit,
-        StopLimit
+        StopLimit,
+        MIT
     }
 
     /// <summary>
@@ -108,7 +108,10 @@ namespace Core.BaseBroker
         ML                          = 12,
         President                   = 13,
 
-        Fenvivia                        = 14
+        Fenvivia                        = 14,
+
+        /// <summary>乙豐</summary>
+        SelviNia                        = 15
 	}
 
 	/// <summary>
@@ -175,7 +178,12 @@ namespace Core.BaseBroker
         /// <summary>
         /// 連線已關閉
         /// </summary>
-		Disconnect        = 7 
+		Disconnect        = 7,
+
+        /// <summary>
+        /// 尚未連線 (the state before the first connect)
+        /// </summary>
+		NIL               = 8 
     }
 
     /// <summary>
@@ -268,7 +276,39 @@ namespace Core.BaseBroker
         /// <summary>
         /// 國泰，需提供登入帳密與憑證代碼
         /// </summary>
-        KGI
+        KGI,
+        /// <summary>
+        /// 零售版 (Log上傳寄凱衛資訊)
+        /// </summary>
+        Retail,
+        /// <summary>
+        /// 海外自營 (Log上傳寄凱衛資訊)
+        /// </summary>
+        OverseasSelfServer,
+        /// <summary>
+        /// 乙豐期貨
+        /// </summary>
+        Entrust,
+        /// <summary>
+        /// 【證】甲券商下單機
+        /// </summary>
+        FenviVia,
+        /// <summary>
+        /// 【證】丙券商下單機
+        /// </summary>
+        KOrder,
+        /// <summary>
+        /// 【證】丁券商下單機
+        /// </summary>
+        UOrder,
+        /// <summary>
+        /// 【證】戊券商下單機
+        /// </summary>
+        ObberaOrder,
+        /// <summary>
+        /// 【證】己券商下單機
+        /// </summary>
+        EVTAVIKStockOrder
     }
 
 
@@ -301,7 +341,19 @@ namespace Core.BaseBroker
 		PartDeal	= 3,
 		DealAll		= 4,
 		Canceling	= 5,
-		CancelOk	= 6
+		CancelOk	= 6,
+		/// <summary>
+		/// 部分刪單,委託仍有效
+		/// </summary>
+		CancelFailed	= 7,
+		/// <summary>
+		/// 部分成交後部分刪單,委託仍有效
+		/// </summary>
+		Deal_CancelFailed	= 8,
+		/// <summary>
+		/// 部分成交後刪單完成
+		/// </summary>
+		Deal_CancelOk	= 9
 	}
 
 	public enum OrderReplyFlag
@@ -312,7 +364,11 @@ namespace Core.BaseBroker
 		OrderFail,
 		CancelOK,
 		CancelFail,
-		Timeout
+		Timeout,
+		/// <summary>
+		/// 交易所或系統刪單 (an exchange kill, not a cancel the user asked for)
+		/// </summary>
+		SystemDelete
 	}
 
     /// <summary>

@@ -57,7 +57,7 @@ namespace Core.BaseBroker
 			}
 
 			//取得個別連線參數
-			DefaultBrokerConnectAttribute[] pAttrs = Type.GetAttributes<DefaultBrokerConnectAttribute>(false);
+			DefaultBrokerConnectAttribute[] pAttrs = Type.GetAttributes<DefaultBrokerConnectAttribute>(false).ToArray();
 			foreach (DefaultBrokerConnectAttribute pAttr in pAttrs)
 			{
 				_params.Add(pAttr.Param);

@@ -1,6 +1,3 @@
-using Core.AccGWClient;
-using Core.GWLib;
-using Core.PKI;
 using EvbeLia.SecuritySupport;
 using System;
 using System.Collections.Generic;

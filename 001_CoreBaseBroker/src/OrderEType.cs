@@ -74,6 +74,11 @@ namespace Core.BaseBroker
 		[Description("套保平今")]
 		HdgCloseToday,	// hedging
 
+		// 統一期貨簽章委託類型
+		ROD,
+		FOK,
+		ROI,
+
 		/// <summary>型態數量</summary>
 		Count
 	}

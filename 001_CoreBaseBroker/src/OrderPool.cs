@@ -1,5 +1,4 @@
 using Core.BusinessLogic.Collections;
-using Core.Reporter.Base;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,5 +1,4 @@
 using Core.BaseBroker.BaseSorBroker.SorCsApi;
-using Core.GlobalData;
 using ExtLib.Enum;
 using System.Collections.Generic;
 

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Threading;
-using ExtLib.OrderAndReport;
-using ExtLib.DigitalSignature;
 using Core.BaseBroker.BaseSorBroker.SorCsApi;
-using ExtLib.OrderPool;
 using String = ExtLib.String;
 using Logger;
 
@@ -102,7 +99,7 @@ namespace Core.BaseBroker.BaseSorBroker
             // Table names beginning with "TWF" (any case) are treated as domestic futures, and all
             // others become a plain stock symbol. A name under three characters throws.
             if (tname.Substring(0, 3).ToUpper() == "TWF")
-                return new Symbol(MarketType.Future, "TAIFEX", CommodityCategory.Futures, code); //期 
+                return new Symbol(MarketType.TwFut, "TAIFEX", CommodityCategory.Future, code); //期 
             else
                 return new Symbol(code); //上市股 
         }
@@ -159,7 +156,7 @@ namespace Core.BaseBroker.BaseSorBroker
 
             // The state is set to Disconnected at once, without waiting for the background
             // Disconnect to finish.
-            doConnectionState(StateFlag.Disconnected, "中斷連線");
+            doConnectionState(StateFlag.Disconnect, "中斷連線");
         }
 
         private void OnSorConnect(SorClient sender, string errmsg)
@@ -184,13 +181,13 @@ namespace Core.BaseBroker.BaseSorBroker
                     WarnLog(string.Format("SORBroker連線發生錯誤:{0}|{1}", ex.Message, ex.StackTrace));
                 }
                 _outExpectDisconnting = false;
-                doConnectionState(StateFlag.ConnectFailed, errmsg);
+                doConnectionState(StateFlag.ConnectFail, errmsg);
             }
         }
 
         private void OnSorApReady(SorClient sender)
         {
-            doConnectionState(StateFlag.Connected, "SorApReady");
+            doConnectionState(StateFlag.LoginOK, "SorApReady");
 
             _sgnResult = sender.SgnResult;
             SorTaskResult result = sender.SgnResult;
@@ -212,10 +209,10 @@ namespace Core.BaseBroker.BaseSorBroker
             if (accsTable.IsInvalid)
                 accsTable = result.NameTable("records");
 
-            doConnectionState(StateFlag.Connected, "Load signer");
+            doConnectionState(StateFlag.LoginOK, "Load signer");
             _sorAccounts.SorTableParser(accsTable);
 
-            doConnectionState(StateFlag.Connected, "Loaded signer");
+            doConnectionState(StateFlag.LoginOK, "Loaded signer");
             string failed = string.Empty;
             foreach (var _account in _sorAccounts.Values)
             {
@@ -226,13 +223,13 @@ namespace Core.BaseBroker.BaseSorBroker
 
                 //有權限才會設定市場面，在下單用
                 if ((_account.MktFlag & SorMktFlags.TwStk) == SorMktFlags.TwStk)
-                    acc.AccMarket |= AccMarket.TwStock;
+                    acc.AccMarket |= AccMarket.TwStk;
                 if ((_account.MktFlag & SorMktFlags.TwFut) == SorMktFlags.TwFut)
-                    acc.AccMarket |= AccMarket.TwFuture;
+                    acc.AccMarket |= AccMarket.TwFut;
                 if ((_account.MktFlag & SorMktFlags.FrStk) == SorMktFlags.FrStk)
-                    acc.AccMarket |= AccMarket.FrStock;
+                    acc.AccMarket |= AccMarket.FrStk;
                 if ((_account.MktFlag & SorMktFlags.FrFut) == SorMktFlags.FrFut)
-                    acc.AccMarket |= AccMarket.FrFuture;
+                    acc.AccMarket |= AccMarket.FrFut;
 
                 //使用CA
                 if (EnableDigSgn)
@@ -263,7 +260,7 @@ namespace Core.BaseBroker.BaseSorBroker
                 if (OnCanTradeAccList != null)
                     OnCanTradeAccList(this.AccRecs, string.Format("無下單帳號可用 錯誤訊息:{0}",failed));
 
-                doConnectionState(StateFlag.ConnectFailed, string.Format("無下單帳號可用 錯誤訊息:{0}", failed));
+                doConnectionState(StateFlag.ConnectFail, string.Format("無下單帳號可用 錯誤訊息:{0}", failed));
                 return;
             }
 
@@ -277,7 +274,7 @@ namespace Core.BaseBroker.BaseSorBroker
             // becomes Normal.
             _sorFlowSender.SetFlowCtrl(0, 0);
 
-            doConnectionState(StateFlag.Normal, "連線完成");
+            doConnectionState(StateFlag.ConnectOK, "連線完成");
 
         }
 
@@ -320,7 +317,7 @@ namespace Core.BaseBroker.BaseSorBroker
                         if (!string.IsNullOrEmpty(sorRID))
                             work = ReplyWork.BuildSendOKReply(orderKey, sorRID, "", result);
                         else
-                            work = ReplyWork.BuildSendFailedReply(orderKey, sorRID, "", result);
+                            work = ReplyWork.BuildSendFailedReply(orderKey, sorRID, res, result);
                         _orderPool.SendWork(work);
                     }
                 }
@@ -335,24 +332,24 @@ namespace Core.BaseBroker.BaseSorBroker
 
             if (reply.RequestSuccess)
             {
-                if (order.State == OrderState.NewSending)
+                if (order.State == OrderState.Sending)
                 {
                     _orderPool.OnSendOk(reply, order);
                     order.OrigOrderKey = reply.ReportKey;
-                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.NewReply, order, reply.Message, 0);
+                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.SendOK, order, reply.Message, 0);
                 }
             }
             else
             {
-                if (order.State == OrderState.NewSending)
+                if (order.State == OrderState.Sending)
                 {
                     _orderPool.OnSendFailed(reply, order);
-                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.NewFailReply, order, reply.Message, order.O_Quantity);
+                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.SendFail, order, reply.Message, order.O_Quantity);
                 }
                 else
                 {
                     _orderPool.OnCancelFailed(reply, order);
-                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.CnclFailReply, order, reply.Message, 0);
+                    if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.CancelFail, order, reply.Message, 0);
                 }
             }
         }
@@ -498,12 +495,12 @@ namespace Core.BaseBroker.BaseSorBroker
                 int cachceQty = order.CanceledQuantity;
                 _orderPool.OnCancelOk(reply, order);
                 if (OnOrderReply != null)
-                    OnOrderReply(OrderReplyFlag.CnclPendingReply, order, reply.Message, order.CanceledQuantity - cachceQty);
+                    OnOrderReply(OrderReplyFlag.CancelOK, order, reply.Message, order.CanceledQuantity - cachceQty);
             }
             else
             {
                 _orderPool.OnCancelFailed(reply, order);
-                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.CnclFailReply, order, reply.Message, 0);
+                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.CancelFail, order, reply.Message, 0);
             }
         }
 
@@ -601,12 +598,12 @@ namespace Core.BaseBroker.BaseSorBroker
             if (reply.RequestSuccess)
             {
                 _orderPool.OnOrderOk(reply, order);
-                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.OrderOKReply, order, reply.Message, 0);
+                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.OrderOK, order, reply.Message, 0);
             }
             else
             {
                 _orderPool.OnOrderFailed(reply, order);
-                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.OrderFailReply, order, reply.Message, order.O_Quantity);
+                if (OnOrderReply != null) OnOrderReply(OrderReplyFlag.OrderFail, order, reply.Message, order.O_Quantity);
             }
         }
 
@@ -676,9 +673,9 @@ namespace Core.BaseBroker.BaseSorBroker
             // OnDeal changes order.State, so FullFilled is checked only after it has run.
             DealReplyData dealdata = DealReplyData.BuildDealbySingle(reply.DealTime, reply.DealPrice, reply.DealQty);
             _orderPool.OnDeal(dealdata, reply, order);
-            DealReplyFlag flag = order.State == OrderState.FullFilled
-                               ? DealReplyFlag.FullFilledReply
-                               : DealReplyFlag.PartFilledReply;
+            DealReplyFlag flag = order.State == OrderState.DealAll
+                               ? DealReplyFlag.DealOK
+                               : DealReplyFlag.PartDeal;
 
             if (OnDealReply != null)
                 OnDealReply(flag, order, dealdata, "");
@@ -737,10 +734,10 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             switch (order.Symbol.Market)
             {
-                case MarketType.Future: return "TwfNew";
-                case MarketType.Stock: return "TwsNew";
-                case MarketType.FnF_Future: return "FrfNew";
-                case MarketType.FnF_Stock: return "FrsNew";
+                case MarketType.TwFut: return "TwfNew";
+                case MarketType.TwStk: return "TwsNew";
+                case MarketType.FrFut: return "FrfNew";
+                case MarketType.FrStk: return "FrsNew";
                 default: return "";
             }
         }
@@ -778,7 +775,7 @@ namespace Core.BaseBroker.BaseSorBroker
             catch (Exception ex)
             {
                 if (OnOrderReply != null)
-                    OnOrderReply(OrderReplyFlag.OrderFailReply, order, string.Format("組合電文失敗: TradeID={0}, OrderID={1}, RegID={2}, Symbol={3}, Qty={4}, Price={5} |原因:{6}|{7}", order.TradeID, order.OrderID, order.RegID, order.Symbol.SymbolCode, order.O_Quantity, order.O_Price, ex.Message, ex.StackTrace), 0);
+                    OnOrderReply(OrderReplyFlag.OrderFail, order, string.Format("組合電文失敗: TradeID={0}, OrderID={1}, RegID={2}, Symbol={3}, Qty={4}, Price={5} |原因:{6}|{7}", order.TradeID, order.OrderID, order.RegID, order.Symbol.SymbolCode, order.O_Quantity, order.O_Price, ex.Message, ex.StackTrace), 0);
                 // A build failure is reported to the front end as an order failure and then
                 // returns an empty body. doSendOrder still sends the request with its header.
                 return "";
@@ -796,30 +793,30 @@ namespace Core.BaseBroker.BaseSorBroker
             string tableID = null;
             switch (order.Symbol.Market)
             {
-                case MarketType.Stock:
+                case MarketType.TwStk:
                     {
                         if (!TryGetReqTableID("TwsChgQty", out tableID))
-                            new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
+                            throw new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
                         break;
                     }
-                case MarketType.Future:
+                case MarketType.TwFut:
                     {
                         if (!TryGetReqTableID("TwfChgQty", out tableID))
-                            new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
+                            throw new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
                         break;
                     }
 
-                case MarketType.FnF_Stock:
+                case MarketType.FrStk:
                     {
                         if (!TryGetReqTableID("FrsChgQty", out tableID))
-                            new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
+                            throw new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
                         break;
                     }
 
-                case MarketType.FnF_Future:
+                case MarketType.FrFut:
                     {
                         if (!TryGetReqTableID("FrfChgQty", out tableID))
-                            new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
+                            throw new ArgumentException(string.Format("無可用刪單管道[{0}]", order.Symbol.Market));
                         break;
                     }
                 default:
@@ -856,10 +853,10 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             switch (type)
             {
-                case OrderEType.ROD: return "D";
-                case OrderEType.IOC: return "O";
-                case OrderEType.FOK: return "C";
-                // Any value other than ROD, IOC or FOK is sent as "A".
+                case OrderEType.DayTrade: return "D";
+                case OrderEType.Entry: return "O";
+                case OrderEType.Exit: return "C";
+                // Any value other than DayTrade, Entry or Exit is sent as "A".
                 default: return "A";
             }
         }
@@ -869,8 +866,8 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             switch (type)
             {
-                case OrderEType.Cash: return "C"; //現股：在成交時完成款券交割作業
-                case OrderEType.Margin: return "D";//融資：可依規定向券商融得委託金額之資金
+                case OrderEType.StockGn: return "C"; //現股：在成交時完成款券交割作業
+                case OrderEType.StockCr: return "D";//融資：可依規定向券商融得委託金額之資金
                 // Anything other than Cash or Margin, including ShortSell, is sent as "G".
                 default: return "G";
             }
@@ -892,7 +889,7 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             switch (tif)
             {
-                case TimeInForce.Rest: return "R";
+                case TimeInForce.ROD: return "R";
                 case TimeInForce.IOC: return "I";
                 case TimeInForce.FOK: return "F";
                 default: return "";
@@ -936,11 +933,11 @@ namespace Core.BaseBroker.BaseSorBroker
             EvriVo.AESCryptography.Encrypt(Encoding.UTF8, result.OrigResult, _USER_DEF, out errorMessage);
             if (string.IsNullOrEmpty(errorMessage))
             {
-                _selfLogger.WriteLog(ELogType.INFO, string.Format("[OnSorAPReady]:{0}\n", EvriVo.AESCryptography.Encrypt(Encoding.UTF8, result.OrigResult, _USER_DEF, out errorMessage)));
+                _selfLogger.WriteLog(ELogType.Info, string.Format("[OnSorAPReady]:{0}\n", EvriVo.AESCryptography.Encrypt(Encoding.UTF8, result.OrigResult, _USER_DEF, out errorMessage)));
             }
             else
             {
-                _selfLogger.WriteLog(ELogType.ERROR, string.Format("[OnSorAPReady]Error:{0}\n", errorMessage));
+                _selfLogger.WriteLog(ELogType.Error, string.Format("[OnSorAPReady]Error:{0}\n", errorMessage));
             }
         }
 

@@ -4,7 +4,6 @@ using System.Timers;
 using System.Windows.Forms;
 using Core.BaseBroker;
 using Core.BaseBroker.BaseSorBroker.SorCsApi;
-using GlobalData;
 using Logger;
 using Timer = System.Timers.Timer;
 
@@ -31,7 +30,7 @@ namespace Core.BaseBroker.BaseSorBroker
 
         public SorOrder()
         {
-            Symbol.SetOMonthFormat(MonthFormat.YYYYMMDD);
+            Symbol.SetOMonthFormat(MonthFormat.mY);
         }
 
         public SorOrder(AccRec acc, Symbol symb, double pri, int qty, OrderPType ptype, OrderEType etype,
@@ -40,7 +39,7 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             WorkNum++;
             WorkID = WorkNum;
-            Symbol.SetOMonthFormat(MonthFormat.YYYYMMDD);
+            Symbol.SetOMonthFormat(MonthFormat.mY);
         }
 
         /// <summary>
@@ -50,7 +49,7 @@ namespace Core.BaseBroker.BaseSorBroker
         {
             AccRec = acc;
             Symbol = symb;
-            Symbol.SetOMonthFormat(MonthFormat.YYYYMMDD);
+            Symbol.SetOMonthFormat(MonthFormat.mY);
             ParseFields(symb, flds, fields);
         }
 
@@ -93,21 +92,21 @@ namespace Core.BaseBroker.BaseSorBroker
                     break;
             }
 
-            // "S" is special limit and "s" is stop, so this match must stay case-sensitive.
+            // "S" is stop and "s" is stop limit, as sent, so this match must stay case-sensitive.
             // Unknown codes leave O_PType unchanged.
             switch (flds[fields["OrgPriType"].Index])
             {
                 case "L":
-                    O_PType = OrderPType.P_Limit;
+                    O_PType = OrderPType.Limit;
                     break;
                 case "S":
-                    O_PType = OrderPType.P_Special_Limit;
+                    O_PType = OrderPType.Stop;
                     break;
                 case "M":
-                    O_PType = OrderPType.P_Market;
+                    O_PType = OrderPType.Market;
                     break;
                 case "s":
-                    O_PType = OrderPType.P_Stop;
+                    O_PType = OrderPType.StopLimit;
                     break;
             }
             double pri = 0;
@@ -118,19 +117,19 @@ namespace Core.BaseBroker.BaseSorBroker
             O_Quantity = qty;
 
             // Position effect is read only for futures and options; a null symbol skips it.
-            if ((symb != null && symb.Market == MarketType.FUTURE) ||
-                (symb != null && symb.Market == MarketType.OPTION))
+            if ((symb != null && symb.Market == MarketType.TwFut) ||
+                (symb != null && symb.Cate == CommodityCategory.Option))
             {
                 switch (flds[fields["OrgPosEff"].Index])
                 {
                     case "A":
-                        O_EType = OrderEType.AutoEff;
+                        O_EType = OrderEType.Auto;
                         break;
                     case "O":
-                        O_EType = OrderEType.Open;
+                        O_EType = OrderEType.Entry;
                         break;
                     case "C":
-                        O_EType = OrderEType.Close;
+                        O_EType = OrderEType.Exit;
                         break;
                     case "D":
                         O_EType = OrderEType.DayTrade;
@@ -159,24 +158,24 @@ namespace Core.BaseBroker.BaseSorBroker
             switch (SorOrderState)
             {
                 case TSorOrderSt.NewUnknownFail:
-                    State = OrderState.FatalReject;
+                    State = OrderState.OrderFail;
                     break;
                 case TSorOrderSt.NewReject:
-                    State = OrderState.FatalReject;
+                    State = OrderState.OrderFail;
                     break;
                 case TSorOrderSt.Accepted:
                     // An accepted record whose original quantity is zero, or failed to parse, is
                     // reported as killed.
-                    State = (O_Quantity == 0 ? OrderState.Killed : OrderState.Accepted);
+                    State = (O_Quantity == 0 ? OrderState.CancelOk : OrderState.OrderOk);
                     break;
                 case TSorOrderSt.PartFilled:
-                    State = OrderState.Partial;
+                    State = OrderState.PartDeal;
                     break;
                 case TSorOrderSt.FullFilled:
-                    State = OrderState.Filled;
+                    State = OrderState.DealAll;
                     break;
                 case TSorOrderSt.ExchgKilled:
-                    State = OrderState.Killed;
+                    State = OrderState.CancelOk;
                     break;
             }
         }

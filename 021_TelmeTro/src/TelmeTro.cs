@@ -5,6 +5,7 @@ using Core.BaseBroker;
 using Core.BaseBroker.Attributes;
 using Core.BaseBroker.BaseSorBroker;
 using Core.BaseBroker.BaseSorBroker.SorCsApi;
+using ExtLib.Enum;
 using PresidentDigSgn;
 
 namespace TelmeTro
@@ -22,12 +23,12 @@ namespace TelmeTro
 
         protected override void doQueryInventory(SorClient client, AccRec acc)
         {
-            if((acc.AccMarket & MarketType.TwFutures) == MarketType.TwFutures)
+            if(acc.AccMarket.IsContain(AccMarket.TwFut))
             {
                 string workID = BuildQueryInventoryString(acc, "qinv", "QINV");
                 client.SendSorRequest((uint) ReqType.SendRequest, workID);
             }
-            if ((acc.AccMarket & MarketType.FrFutures) == MarketType.FrFutures)
+            if (acc.AccMarket.IsContain(AccMarket.FrFut))
             {
                 string workID = BuildQueryInventoryString(acc, "finv", "QINVF");
                 client.SendSorRequest((uint)ReqType.SendRequest, workID);
@@ -117,9 +118,9 @@ namespace TelmeTro
 
                         RpInventory rpInventory = new RpInventory();
                         rpInventory.Account = acc;
-                        rpInventory.Symbol = new Symbol(code, null,MarketType.TwFutures_OverTheCounter);
+                        rpInventory.Symbol = new Symbol(code, null,MarketType.TwFut);
                         rpInventory.BuySell = size >= 0 ? BuySell.Buy : BuySell.Sell;
-                        rpInventory.Market = MarketType.TwFutures;
+                        rpInventory.Market = MarketType.TwFut;
                         rpInventory.Quantity = Math.Abs(size);
                         list.Add(rpInventory);
                     }
@@ -222,14 +223,14 @@ namespace TelmeTro
                         }
                         RpInventory rpInventory = new RpInventory();
                         rpInventory.Account = acc;
-                        rpInventory.Symbol = new Symbol(commodityCode, null,MarketType.ChgSymbolExchgIsObsolete);
+                        rpInventory.Symbol = new Symbol(commodityCode, null,MarketType.FrFut);
                         rpInventory.BuySell = size >= 0 ? BuySell.Buy : BuySell.Sell;
                         rpInventory.Quantity = Math.Abs(size);
 
                         // The exchange is stored both in the symbol text and on the record, and
                         // may be empty.
                         rpInventory.Exchange = exchange;
-                        rpInventory.Market = MarketType.FrFutures;
+                        rpInventory.Market = MarketType.FrFut;
 
                         list.Add(rpInventory);
                     }
@@ -255,14 +256,14 @@ namespace TelmeTro
         {
             var creator = order.AccRec.DigSgnCreater;
 
-            // 'A' remains for order types not listed here; DayTrade shares 'C' with CLOSE and ROI
+            // 'A' remains for order types not listed here; DayTrade shares 'C' with Exit and ROI
             // shares 'D' with ROD.
             char chOrdType = 'A';
             switch (order.O_EType)
             {
                 case OrderEType.ROD: chOrdType = 'D'; break;
-                case OrderEType.OPEN: chOrdType = 'O'; break;
-                case OrderEType.CLOSE: chOrdType = 'C'; break;
+                case OrderEType.Entry: chOrdType = 'O'; break;
+                case OrderEType.Exit: chOrdType = 'C'; break;
                 case OrderEType.FOK: chOrdType = 'G'; break;
                 case OrderEType.DayTrade: chOrdType = 'C'; break;
                 case OrderEType.ROI: chOrdType = 'D'; break;
@@ -281,8 +282,8 @@ namespace TelmeTro
             string sPrice;
             switch (order.O_PType)
             {
-                case OrderPType.MKT: sPrice = "M"; break;
-                case OrderPType.LMT: sPrice = order.O_Price.ToString(); break;
+                case OrderPType.Market: sPrice = "M"; break;
+                case OrderPType.Limit: sPrice = order.O_Price.ToString(); break;
                 // Other price types are sent as the type name followed by the price.
                 default: sPrice = order.O_PType.ToString() + order.O_Price.ToString(); break;
             }
@@ -292,7 +293,7 @@ namespace TelmeTro
             // signed instead of the first.
             switch (order.Symbol.Side2)
             {
-                case BrokerSymbolSide2.CombineBuy:
+                case BrokerSymbolSide2.SideIsLeg2:
                     side2 = order.O_BSCode2; break;
                 default:
                     side2 = order.O_BSCode1; break;
@@ -311,7 +312,7 @@ namespace TelmeTro
         }
 
         /// <summary>
-        /// The cancel string is "Del,code,account,orderNo,amendKey"; field order must stay fixed
+        /// The cancel string is "Del,code,account,orderNo,origOrderKey"; field order must stay fixed
         /// since it is what gets signed.
         /// </summary>
         protected override string GetSignCancelOrderString(Order order)
@@ -323,7 +324,7 @@ namespace TelmeTro
                 order.Symbol.O_Code,
                 order.AccRec.AccKey,
                 order.OrderNo,
-                order.AmendOrderKey
+                order.OrigOrderKey
             );
             return creator.Sign(s);
         }
@@ -337,7 +338,7 @@ namespace TelmeTro
             // the signed text and the request will differ.
             switch (order.Symbol.Side2)
             {
-                case BrokerSymbolSide2.CombineBuy:
+                case BrokerSymbolSide2.SideIsLeg2:
                     side = order.O_Side2;
                     break;
                 default:

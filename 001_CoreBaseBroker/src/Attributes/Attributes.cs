@@ -128,7 +128,7 @@ namespace Core.BaseBroker.Attributes
 			// ".ini" is always appended, and the path is resolved against the application base
 			// directory, not the working directory.
 			iniName = iniName + ".ini";
-			this.IniName = AppDomain.CurrentDomain.BaseDirectory + iniName;
+			this.IniName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, iniName);
 			this.FileExists = System.IO.File.Exists(this.IniName);
 			// A missing file leaves Params empty and raises no error.
 			if (this.FileExists)
