@@ -7,6 +7,7 @@ namespace Core.Setting
     /// OnPropertyChanged fills in the calling member's name when no name is passed, so a property
     /// setter can call it without arguments.
     /// </summary>
+    [TypeDescriptionProvider(typeof(ViewModelTypeDescriptionProvider))]
     public abstract class AViewModelBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;

@@ -17,7 +17,6 @@ namespace Core.Setting
 {
     using BaseBroker;
     using BrokerConnect;
-    using GlobalData;
     using Stock;
     using PriceMultiple;
     using SymbolGroup;
@@ -77,6 +76,11 @@ namespace Core.Setting
         public int LogKeepDays { get; set; } //LOG保存天數　如果０表示不做超過日期自動刪除，１表示只保留當天
         public bool WriteWashLog { get; set; } //是否寫入洗價資訊log
         public string LogPath { get; set; } = "";
+        public string SmtpHost { get; set; } = "smtp.gmail.com"; //Log上傳寄信主機
+        public int SmtpPort { get; set; } = 587;
+        public bool SmtpEnableSsl { get; set; } = true;
+        public string LogUploadFtp { get; set; } = "ftp://logupload.example/array1/AppLogs/"; //Log上傳目的位置
+        public string LogZipPath { get; set; } = @"C:\temp\"; //Log壓縮檔目錄
         #endregion Log相關
 
         protected Alarm.AlarmSetting _alarmSetting = new Alarm.AlarmSetting();
@@ -441,9 +445,9 @@ namespace Core.Setting
             lock (_lock)
             {
                 // A spread order on a two-sided symbol is split into two single legs. Each leg
-                // recurses with the same originOrder, so a leg symbol whose Side2 is NotSet ends
+                // recurses with the same originOrder, so a leg symbol whose Side2 is None ends
                 // the recursion in the else branch.
-                if ((originOrder != null) && (originOrder.O_Side2 != OrderSide.NotSet) && (symbol.Side2 != BrokerSymbolSide2.NotSet))
+                if ((originOrder != null) && (originOrder.O_Side2 != OrderSide.Unknow) && (symbol.Side2 != BrokerSymbolSide2.None))
                 {
                     //價差處理 
                     var lg = new Symbol(symbol.M_Code, symbol.M_Exchange, symbol.Market, symbol.Cate);
@@ -846,6 +850,18 @@ namespace Core.Setting
                 // comment, 0 means logs are never deleted automatically.
                 this.LogKeepDays = 0;
             }
+            // The log upload servers keep their defaults unless a value is stored.
+            this.SmtpHost = key.GetValue("SmtpHost")?.ToString() ?? this.SmtpHost;
+            if (int.TryParse(key.GetValue("SmtpPort")?.ToString(), out n))
+            {
+                this.SmtpPort = n;
+            }
+            if (bool.TryParse(key.GetValue("SmtpEnableSsl")?.ToString(), out bool ssl))
+            {
+                this.SmtpEnableSsl = ssl;
+            }
+            this.LogUploadFtp = key.GetValue("LogUploadFtp")?.ToString() ?? this.LogUploadFtp;
+            this.LogZipPath = key.GetValue("LogZipPath")?.ToString() ?? this.LogZipPath;
         }
 
         public void LoadAppSend()

@@ -10,7 +10,6 @@ using Core.Setting.BrokerConnect;
 using Core.Setting.Inventory;
 using Core.Setting.Future;
 using Core.Setting.Properties;
-using Core.Setting.Future.OptionPriceCorrect;
 using Core.Setting.Future.SwitchMonth;
 using System.Drawing;
 using Core.Setting.Future.Forms.LogUpload;
@@ -304,13 +303,13 @@ namespace Core.Setting
             // The SwitchInventory market setting overrides the market on the state's own Symbol
             // before any order is built. This matters because slicing and the new-month symbol
             // both read that market.
-            if (state.SwitchInventory.Market == SiMarket.NONE)
+            if (state.SwitchInventory.Market == SiMarket.TwFut)
             {
-                state.Symbol.Market = MarketType.Future;
+                state.Symbol.Market = MarketType.TwFut;
             }
             if (state.SwitchInventory.Market == SiMarket.FrFut)
             {
-                state.Symbol.Market = MarketType.Option;
+                state.Symbol.Market = MarketType.FrFut;
             }
             // qty stays 0 when ProcessState is neither None nor Processing. In that case the loop
             // never runs and no order is sent, but the start line is still logged, labelled as the
@@ -343,9 +342,9 @@ namespace Core.Setting
             while (qty != 0)
             {
                 int doqty = qty;
-                // Only futures are sliced. For options, or when |qty| is 5 or less, the whole
+                // Only Taiwan futures are sliced. For foreign futures, or when |qty| is 5 or less, the whole
                 // remainder goes in one order and the loop ends after one pass.
-                if (Math.Abs(doqty) > 5 && state.Symbol.Market == MarketType.Future)
+                if (Math.Abs(doqty) > 5 && state.Symbol.Market == MarketType.TwFut)
                 {
                     doqty = lot;
                 }
@@ -360,7 +359,7 @@ namespace Core.Setting
                         if (firstStep)
                         {
                             Order order = broker.CreateOrder(state.Account, state.Symbol, 0, doqty, OrderPType.Market,
-                                InventoryCommonSetting.ExitType, TimeInForce.Ofk, "");
+                                InventoryCommonSetting.ExitType, TimeInForce.FOK, "");
                             // This order must be registered before SendOrder, so that a fill
                             // reported straight away is already recognised as an old-position
                             // update.
@@ -379,7 +378,7 @@ namespace Core.Setting
                             symbol.O_Exchange = state.Symbol.O_Exchange; //一平一新時一定要取得新商品的下單交易所代碼
 
                             Order order = broker.CreateOrder(state.Account, symbol, 0, doqty, OrderPType.Market,
-                                 InventoryCommonSetting.ExitType, TimeInForce.Ofk, "");
+                                 InventoryCommonSetting.ExitType, TimeInForce.FOK, "");
 
                             // New-position orders are tracked separately from rolling orders.
                             // UpdateInventoryQuantity can then credit their fills through
@@ -414,14 +413,14 @@ namespace Core.Setting
                             }
                             symbol.SymbolID2 = symbol.SymbolID;
                             symbol.YYYYMM2 = dstYYYYMM;
-                            symbol.Side2 = BrokerSymbolSide2.Market;
+                            symbol.Side2 = BrokerSymbolSide2.SideIsLeg1;
 
                             InfoLog(string.Format("轉倉[{0}]跨月價差: 帳號{1}, 商品={2}, 價差數量={3}, 待轉數量={4}",
                                 state.Key, state.Account, symbol.O_SymbolCode, -doqty, qty));
                             // The spread is sent with the opposite sign to doqty. Example: doqty =
                             // 5 gives a spread quantity of -5.
                             Order order = broker.CreateOrder(state.Account, symbol, 0, -doqty, OrderPType.Market,
-                                 InventoryCommonSetting.ExitType, TimeInForce.Ofk, "");
+                                 InventoryCommonSetting.ExitType, TimeInForce.FOK, "");
                             _rollingOrders.Add(order);
                             broker.SendOrder(order);
                         }
@@ -431,7 +430,7 @@ namespace Core.Setting
                             state.Key, state.Account, state.SymbolCode, doqty, qty));
 
                         var exitOrder = broker.CreateOrder(state.Account, state.Symbol, 0, doqty, OrderPType.Market,
-                            InventoryCommonSetting.ExitType, TimeInForce.Ofk, "");
+                            InventoryCommonSetting.ExitType, TimeInForce.FOK, "");
                         _rollingOrders.Add(exitOrder);
                         broker.SendOrder(exitOrder);
 
@@ -457,7 +456,7 @@ namespace Core.Setting
             if (isOldInventory)
             {
                 InfoLog(string.Format("轉倉[{0}] : 舊倉庫存更新 Order={1}", state.Key, order.ToString()));
-                if (order.State == OrderState.Filled)
+                if (order.State == OrderState.DealAll)
                 {
                     _rollingOrders.Remove(order);
                 }
@@ -482,7 +481,7 @@ namespace Core.Setting
             if (order != null && _newInventory.TryGetValue(order, out state2))
             {
                 InfoLog(string.Format("轉倉[{0}] : 新倉庫存更新 Order={1}", state.Key, order.ToString()));
-                if (order.State == OrderState.Filled)
+                if (order.State == OrderState.DealAll)
                 {
                     _newInventory.Remove(order);
                 }
@@ -747,23 +746,23 @@ namespace Core.Setting
             Icon fenvivia = Resources.FenviviaFuture;
             switch (kind)
             {
-                case MCKind.YuantaMC:
+                case MCKind.Capital:
                     icon.Text = "【期】群益下單機";
                     icon.Icon = fenvivia;
                     break;
-                case MCKind.ConcordsMC:
+                case MCKind.Concord:
                     icon.Text = "【期】康和下單機";
                     icon.Icon = Resources.ConcordsLogo;
                     break;
-                case MCKind.HNMC:
+                case MCKind.Huanan:
                     icon.Text = "【期】華南下單機";
                     icon.Icon = Resources.HNMCLogo;
                     break;
-                case MCKind.PresidentMC:
+                case MCKind.President:
                     icon.Text = "【期】統一下單機";
                     icon.Icon = Resources.PresidentICon;
                     break;
-                case MCKind.Cammpaign:
+                case MCKind.Yuanta:
                     icon.Text = "【期】元大下單機";
                     icon.Icon = Resources.YuantaICon;
                     break;

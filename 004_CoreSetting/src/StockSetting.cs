@@ -393,7 +393,7 @@ namespace Core.Setting
                     icon.Text = "【證】甲券商下單機";
                     icon.Icon = conticon;
                     break;
-                case MCKind.EVTAVIK:
+                case MCKind.KGI:
                     icon.Text = "【證】乙券商下單機";
                     icon.Icon = conticon;
                     break;

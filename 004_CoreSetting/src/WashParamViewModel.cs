@@ -1,5 +1,4 @@
 using Core.BaseBroker;
-using Core.Common;
 
 namespace Core.Setting
 {
@@ -19,7 +18,7 @@ namespace Core.Setting
         /// <summary>
         /// 委託種類 (IOC FOK ROD)
         /// </summary>
-        public Core.BaseBroker.OrderPType pType { get; set; } = Core.BaseBroker.OrderPType.ROD;
+        public Core.BaseBroker.OrderPType pType { get; set; } = Core.BaseBroker.OrderPType.Limit;
         /// <summary>
         /// 委託數量
         /// </summary>

@@ -50,7 +50,7 @@ namespace libOrderVerifyApi
                 case EnBrokerage.EB_TALLALIO:
                     return "<BROKER_KEY_4>";
                 case EnBrokerage.EB_PRESIDENT:
-                    return "<BROKER_KEY_5>";
+                    return "<DATAFEED_AES_KEY>";
                 case EnBrokerage.EB_EVTAVIK:
                     return "<BROKER_KEY_6>";
                 default:

@@ -8,7 +8,7 @@ namespace libOrderVerifyApi
     /// </summary>
     public class OrderVerifyApi
     {
-        internal const string _ALLOW_KEY = "<ALLOW_KEY>";
+        internal const string _ALLOW_KEY = "827A47D3-F6E8-4D77-A60A-08B022723A6A";
 
         public OrderVerifyApi(int EB, string allowKey)
             : this((EnBrokerage)EB, allowKey)

@@ -143,7 +143,7 @@ namespace libZENTEDEXQuoteApi
         private CycleQueue _CycSubQuote = new CycleQueue(1000);   /* 訂閱(或解訂閱)的 Queue */
 
         private CycleQueue m_DpQueue = new CycleQueue(5000);      /* 下單匣 Display 的 Queue */
-        private const string _ALLOW_KEY = "YOUR-ALLOW-KEY";
+        private const string _ALLOW_KEY = "827A47D3-F6E8-4D77-A60A-08B022723A6A";
 
         private readonly object _lock = new Object();
         /// <summary>
@@ -298,11 +298,11 @@ namespace libZENTEDEXQuoteApi
         {
             try
             {
-                if (m_Pipe != null && m_Pipe.IsConnected)
+                // A read of 0 bytes means the server closed the pipe.
+                if (m_Pipe != null && m_Pipe.IsConnected && m_Pipe.EndRead(Ar) > 0)
                 {
                     if (IsTraceLog)
                         OnTraceLog?.Invoke(string.Format("{0}--行情Api 接收行情資料 ReadPipe({1})", System.DateTime.Now.ToLocalTime(), Ar.ToString()));
-                    m_Pipe.EndRead(Ar);
                     // The buffer is zeroed before every read, so the first zero byte marks the end
                     // of the received text; if none is found, IndexOf returns -1 and Take yields
                     // an empty string.
@@ -395,13 +395,16 @@ namespace libZENTEDEXQuoteApi
 
                                                 // One-shot timer with a 5000 ms delay and a period
                                                 // of -1, so it fires only once and resends every
-                                                // held subscription.
-                                                var timer = new Timer((o) =>
+                                                // held subscription; its callback holds the timer,
+                                                // which keeps it from being collected before then.
+                                                Timer timer = null;
+                                                timer = new Timer((o) =>
                                                 {
                                                     foreach (var item in subs)
                                                     {
                                                         SendSubscribe(true, item.Exch, item.Conn);
                                                     }
+                                                    timer.Dispose();
                                                 }, null, 5 * 1000, -1);
                                             }
 
@@ -412,9 +415,11 @@ namespace libZENTEDEXQuoteApi
                                             var exch2 = _Quot[1];
                                             var symb2 = _Quot[2];
 
-                                            var timer2 = new Timer((o) =>
+                                            Timer timer2 = null;
+                                            timer2 = new Timer((o) =>
                                             {
                                                 SendSubscribe(true, exch2, symb2);
+                                                timer2.Dispose();
                                             }, null, 5 * 1000, -1);
                                             break;
                                         case "E":
@@ -662,8 +667,8 @@ namespace libZENTEDEXQuoteApi
                 return;
             }
 
-            // Retries the connect until it succeeds or IsStop is set; with no timeout, Connect
-            // blocks until the server exists.
+            // Retries the connect a second apart until it succeeds or IsStop is set; with no
+            // timeout, Connect blocks until the server exists.
             while (true)
             {
                 try
@@ -688,18 +693,21 @@ namespace libZENTEDEXQuoteApi
                 {
                     OnConnectState?.Invoke(-1, ue.Message);
                     OnErrorLog?.Invoke(string.Format("{0}--行情Api 處理行情連線OnThread -> Error:msg({1})", System.DateTime.Now.ToLocalTime(), ue.Message));
+                    Thread.Sleep(1000);
                     continue;
                 }
                 catch (TimeoutException te)
                 {
                     OnConnectState?.Invoke(-2, te.Message);
                     OnErrorLog?.Invoke(string.Format("{0}--行情Api 處理行情連線OnThread -> Error:msg({1})", System.DateTime.Now.ToLocalTime(), te.Message));
+                    Thread.Sleep(1000);
                     continue;
                 }
                 catch (Exception e)
                 {
                     OnConnectState?.Invoke(-1, e.Message);
                     OnErrorLog?.Invoke(string.Format("{0}--行情Api 處理行情連線OnThread -> Error:msg({1})", System.DateTime.Now.ToLocalTime(), e.Message));
+                    Thread.Sleep(1000);
                     continue;
                 }
                 break;
@@ -786,14 +794,12 @@ namespace libZENTEDEXQuoteApi
             }
         }
 
-        /// <summary>
-        /// Reads without _quoteDicLock while the pipe and quote threads write under it.
-        /// </summary>
         public bool FunGetQuote(string cExch, string cComm, out double dbPri)
         {
             string cKeyQuoteDic = cExch + ":" + cComm;
-            if (QuoteDictionary.TryGetValue(cKeyQuoteDic, out dbPri))
-                return true;
+            lock (_quoteDicLock)
+                if (QuoteDictionary.TryGetValue(cKeyQuoteDic, out dbPri))
+                    return true;
             return false;
         }
         /* ------------------------------------- */

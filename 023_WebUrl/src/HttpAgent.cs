@@ -304,8 +304,7 @@ namespace WebUrl
                     content = QueryString;
                 }
 
-                TransportContext context;
-                using (var reqStream = request.GetRequestStream(out context))
+                using (var reqStream = request.GetRequestStream())
                 {
                     var buffer = Encoding.GetBytes(content);
                     reqStream.Write(buffer, 0, buffer.Length);

@@ -61,7 +61,7 @@ namespace Core.Setting.BrokerConnect
             }
         }
 
-        private StateFlag connectStateFlag = StateFlag.PowerOff;
+        private StateFlag connectStateFlag = StateFlag.Disconnect;
 
         public StateFlag ConnectStateFlag
         {
@@ -80,7 +80,7 @@ namespace Core.Setting.BrokerConnect
         public bool IsConnected
         {
            // Read-only and derived; it changes only when ConnectStateFlag changes.
-           get{return ConnectStateFlag == StateFlag.Connected;}
+           get{return ConnectStateFlag == StateFlag.ConnectOK;}
         }
 
         private string _state = "";

@@ -4,14 +4,14 @@ namespace Core.Setting.Inventory
 {
     
     /// <summary>
-    /// Written as "UpdateMode=n,ExitType=n" using the enum numbers. ExitType starts as IOC when
+    /// Written as "UpdateMode=n,ExitType=n" using the enum numbers. ExitType starts as Exit when
     /// absent.
     /// </summary>
     public class InventoryCommonSetting
     {
         public InventoryUpdate UpdateMode;
         
-        public OrderEType ExitType = OrderEType.IOC;
+        public OrderEType ExitType = OrderEType.Exit;
         
         public InventoryCommonSetting()
         {

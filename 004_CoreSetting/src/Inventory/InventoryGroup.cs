@@ -235,12 +235,12 @@ namespace Core.Setting.Inventory
         {
             get
             {
-                // Positive quantity gives Buy, negative gives Sell, zero gives Empty.
+                // Positive quantity gives Buy, negative gives Sell, zero gives Unknow.
                 if (RealQuantity > 0)
                     return OrderSide.Buy;
                 else if (RealQuantity < 0)
                     return OrderSide.Sell;
-                return OrderSide.Empty;
+                return OrderSide.Unknow;
             }
         }
 
@@ -270,7 +270,7 @@ namespace Core.Setting.Inventory
             get {
         
                     int qty = System.Math.Abs(_realQuantity);
-                    if (Symbol.Market == MarketType.TWStock)
+                    if (Symbol.Market == MarketType.TwStk)
                     {   
                         qty /= 1000;
                     }
@@ -620,7 +620,7 @@ namespace Core.Setting.Inventory
             if(RealQuantity == 0)
                 return EInventoryStatus.Qty0;
             
-            if(Symbol.Market != MarketType.TWOption && Symbol.Market != MarketType.TWFuture)
+            if(Symbol.Market != MarketType.TwFut) // Taiwan options are TwFut symbols whose Cate is Option
                 return EInventoryStatus.NotSupport;
             
             if(Symbol.YYYYMM == 0)

@@ -14,7 +14,7 @@ namespace MITAREN
     {
         protected override string _DataFeedsAESKey { get; } = "<DATAFEED_AES_KEY>";
 
-        private static string _LOGIN_URL = "https://login.broker.example/mccheck/DRMCheck.aspx";
+        private static string _LOGIN_URL = Properties.Settings.Default.DRMCheckUrl;
         private static string _BROKER_WEB = "http://www.broker.example/MultiCharts/download.htm";
         private static string _DRM_KEY = "<DRM_KEY>";
         private static string _REG_TRDING_SERVER = @"Software\TS Support\President MultiCharts\TraderServer\President";
@@ -52,8 +52,8 @@ namespace MITAREN
                 if (resps != null && resps[0].StartsWith("SUCCESS") && resps.Length >= 2)
                 {
                     string certIdKey = GetCertificateID(acct);
-                    // At least one certificate must be valid now and match either the account's
-                    // certificate ID or PSCNET.
+                    // At least one certificate must be valid now and match both the account's
+                    // certificate ID and PSCNET.
                     if (CertificateHelper.LoadValidCertificates(DateTime.Now, new string[] { certIdKey, "PSCNET" })
                         .Count > 0)
                     {

@@ -1,6 +1,5 @@
 using Core.BaseBroker;
 using Core.Setting.BrokerConnect;
-using EVTEVIOApi.Helpers;
 using Logger;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Timers;
-using Core.Setting.BrokerConnect.BrokerConnectTimeJobs;
+using static Core.Setting.BrokerConnect.BrokerConnectTimeJobs;
 using Core.Setting.Inventory;
 namespace Core.PELRATOR
 {
@@ -185,7 +184,7 @@ namespace Core.PELRATOR
 
                 // Jobs run only while connected, so a job whose minute passes during a disconnect
                 // is skipped until that time comes round again.
-                if (this.State == StateFlag.CONNECTED)
+                if (this.State == StateFlag.ConnectOK)
                 {
                     RunTimeJobs();
                 }
@@ -200,7 +199,7 @@ namespace Core.PELRATOR
             }
             // CONNECTING is set before the broker call, so the time-job thread does not treat this
             // as a connected state.
-            SetConnectState(StateFlag.CONNECTING);
+            SetConnectState(StateFlag.Connecting);
             // The parameters are cloned on every connect, so ConnectHost, ConnectID and the other
             // values reflect the information from the last Connect(). Before the first connect,
             // they come from an empty BrokerConnectParam.
@@ -211,7 +210,7 @@ namespace Core.PELRATOR
         public void Disconnect()
         {
             _manualDisconnect = true;
-            // Clearing the jobs keeps a scheduled DISCONN_AND_CONN from reconnecting after a
+            // Clearing the jobs keeps a scheduled Reconnect job from reconnecting after a
             // manual disconnect. Jobs come back only through MergeTimeJobs.
             TimeJobs.Clear();
             Broker.Disconnect();
@@ -228,10 +227,10 @@ namespace Core.PELRATOR
 
 
         public StateFlag State { get; private set; } = StateFlag.NIL;
-        HashSet<PELRATOR.SettingList.Setting> _settings = new HashSet<PELRATOR.SettingList.Setting>();
-        public HashSet<PELRATOR.SettingList.Setting> Settings { get { return _settings; } }
+        HashSet<SettingList.Setting> _settings = new HashSet<SettingList.Setting>();
+        public HashSet<SettingList.Setting> Settings { get { return _settings; } }
 
-        public bool IncludeSetting(PELRATOR.SettingList.Setting setting)
+        public bool IncludeSetting(SettingList.Setting setting)
         {
             // Returns false if the setting is already included.
             return _settings.Add(setting);
@@ -242,7 +241,7 @@ namespace Core.PELRATOR
             _logger.Info($"[{BrokerKey}]: {flag}, {message}");
             // While the state is NIL, disconnect-type updates are logged and dropped: no state
             // change, no reconnect and no OnConnectState event.
-            if (State == StateFlag.NIL && (flag == StateFlag.NO_CONNECTION || flag == StateFlag.CONNECT_FAIL || flag == StateFlag.STOP))
+            if (State == StateFlag.NIL && (flag == StateFlag.Disconnect || flag == StateFlag.ConnectFail))
             {
                 _logger.Info($"[{BrokerKey}]:已經處於斷線狀態，不進行{flag}狀態更新");
                 return;
@@ -252,11 +251,10 @@ namespace Core.PELRATOR
             message = message ?? flag.ToString();
             switch (flag)
             {
-                case StateFlag.NO_CONNECTION:
-                case StateFlag.CONNECT_FAIL:
-                case StateFlag.STOP:
+                case StateFlag.Disconnect:
+                case StateFlag.ConnectFail:
                 case StateFlag.NIL:
-                    PELRATOR.SettingList.Setting stg = Settings.FirstOrDefault();
+                    SettingList.Setting stg = Settings.FirstOrDefault();
                     // The reconnect settings come from the first setting in the set only. A manual
                     // Disconnect() blocks reconnecting until Connect() is called with its default
                     // argument.
@@ -320,7 +318,7 @@ namespace Core.PELRATOR
                     _logger.Info($"[{BrokerKey}]: ({etmd})庫存更新方式-{upd}");
                     // The holdings are queried once if any setting takes its inventory from the
                     // broker.
-                    queryInventory = queryInventory || upd == InventoryUpdate.BROKER;
+                    queryInventory = queryInventory || upd == InventoryUpdate.Auto;
                 }
                 if (queryInventory)
                 {
@@ -368,9 +366,9 @@ namespace Core.PELRATOR
         private object _inventoryLock = new object();
         public void QueryInventory()
         {
-            // Does nothing until the state is CONNECTED and an account list has arrived. Each
+            // Does nothing until the state is ConnectOK and an account list has arrived. Each
             // account is queried separately.
-            if (this.State == StateFlag.CONNECTED && Acclist != null)
+            if (this.State == StateFlag.ConnectOK && Acclist != null)
             {
                 foreach (var acc in Acclist)
                 {
@@ -430,7 +428,7 @@ namespace Core.PELRATOR
 
                 switch (jobFlag)
                 {
-                    case Job.DISCONN_AND_CONN:
+                    case Job.Reconnect:
                         // Setting the flag makes the disconnect state raised by Broker.Disconnect
                         // skip the timer reconnect, because this job reconnects itself after a 3 s
                         // pause.

@@ -78,7 +78,7 @@ namespace Core.PELRATOR
         public Core.Setting.OrderGroupList.OrderSetting OrderSetting;
 
         /// <summary>組合下單用</summary>
-        public PELRATOR.SettingList.Setting Setting;
+        public SettingList.Setting Setting;
         /// <summary>一般下單用</summary>
         public OrderAccountInfo[] AccountInfos;
         public OrderSymbolInfo[] OrderSymbolInfos;
@@ -227,7 +227,7 @@ namespace Core.PELRATOR
                         // template.
                         symInfo.SymbolName = symbolName;
 
-                        Symbol symbol = new Symbol(symInfo.SymbolName, Exchange, symInfo.Market, CommodityCategory.Unknown);
+                        Symbol symbol = new Symbol(symInfo.SymbolName, Exchange, symInfo.Market, CommodityCategory.Unknow);
                         double symMultiplePrice = 0;
                         double price = 0;
                         double basePrice = 0;
@@ -278,7 +278,7 @@ namespace Core.PELRATOR
 
                         // A Limit option order with no configured split size defaults to batches
                         // of 5.
-                        if (Ptype == OrderPType.Limit && symbol.Market == MarketType.Option && autoSpliteOrderQty == 0)
+                        if (Ptype == OrderPType.Limit && symbol.Cate == CommodityCategory.Option && autoSpliteOrderQty == 0)
                         {
                             autoSpliteOrderQty = 5;
                         }
@@ -418,7 +418,7 @@ namespace Core.PELRATOR
             {
                 switch (kvp.Key)
                 {
-                    case SymbolSettingType.ContractYearMonth:
+                    case SymbolSettingType.SwitchMonth:
                         string newMonth;
                         if (
                             !setting.TryGetSwitchMonthModeYM(kvp.Value, //kvp.Value是候選商品的名稱
@@ -435,7 +435,7 @@ namespace Core.PELRATOR
                         symbolName = symbol;
                         break;
 
-                    case SymbolSettingType.StrikePriceModelKey:
+                    case SymbolSettingType.StrikePrice:
                         string mode = kvp.Value;
                         int offset = 0;
 
@@ -608,7 +608,7 @@ namespace Core.PELRATOR
 
             if (State == MasterOrderState.Sending)
             {
-                if (flag == OrderReplyFlag.Accept)
+                if (flag == OrderReplyFlag.SendOK)
                 {
                     return MasterOrderState.SendOK;
                 }
@@ -616,7 +616,7 @@ namespace Core.PELRATOR
 
             if (State == MasterOrderState.Cancelling)
             {
-                if (flag == OrderReplyFlag.Accept)
+                if (flag == OrderReplyFlag.SendOK)
                 {
                     return MasterOrderState.Cancelling;
                 }
@@ -624,7 +624,7 @@ namespace Core.PELRATOR
 
             if (State == MasterOrderState.Modify_Cancelling)
             {
-                if (flag == OrderReplyFlag.Accept)
+                if (flag == OrderReplyFlag.SendOK)
                 {
                     return MasterOrderState.Modify_Cancelling;
                 }
@@ -632,7 +632,7 @@ namespace Core.PELRATOR
 
             if (State == MasterOrderState.AutoSwitching)
             {
-                if (flag == OrderReplyFlag.Accept)
+                if (flag == OrderReplyFlag.SendOK)
                 {
                     return MasterOrderState.AutoSwitching;
                 }
@@ -641,7 +641,7 @@ namespace Core.PELRATOR
             if (IsMergeOrder == false)
             {
                 // Reject 只會發生再IB方，子單只要整體遭Reject，表示其他委託也Reject(即使人工單送出也一樣)
-                if (flag == OrderReplyFlag.Reject || flag == OrderReplyFlag.SystemDelete)
+                if (flag == OrderReplyFlag.OrderFail || flag == OrderReplyFlag.SystemDelete)
                 {
                     // Any partial fill blocks Rejected, so the state falls through to
                     // quantity-based resolution instead.
@@ -670,7 +670,7 @@ namespace Core.PELRATOR
                 }
                 else
                 {
-                    if (AutoMarketOrderMode == EAutoMarketOrderMode.FollowTimeInForce
+                    if (AutoMarketOrderMode == EAutoMarketOrderMode.TurnMarket
                         && !IsGroupSymbol && !IsAccountGroup)
                     {
                         return MasterOrderState.PreOrder;
@@ -690,8 +690,8 @@ namespace Core.PELRATOR
             }
             else
             {
-                if (flag == OrderReplyFlag.Delete || flag == OrderReplyFlag.Change
-                    || flag == OrderReplyFlag.Reject || flag == OrderReplyFlag.SystemDelete)
+                if (flag == OrderReplyFlag.CancelOK
+                    || flag == OrderReplyFlag.OrderFail || flag == OrderReplyFlag.SystemDelete)
                 {
                     // Example: Quantity 10, dealt 4, cancelled 6 gives nothing left, and because 6
                     // < 10 the result is DealAll rather than Canceled.
@@ -758,7 +758,7 @@ namespace Core.PELRATOR
                 }
                 else
                 {
-                    if (AutoMarketOrderMode == EAutoMarketOrderMode.FollowTimeInForce
+                    if (AutoMarketOrderMode == EAutoMarketOrderMode.TurnMarket
                         && !IsGroupSymbol && !IsAccountGroup)
                     {
                         return MasterOrderState.PreOrder;

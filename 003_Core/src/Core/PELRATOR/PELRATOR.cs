@@ -18,7 +18,6 @@ using Core.Setting.Inventory;
 using Core.Setting.OrderAccount;
 using Core.Setting.OrderGroupList;
 using Core.Setting.SymbolGroup;
-using Core.Setting.Types;
 using ExtLib.Enum;
 using libEVTEVIOApi;
 using libOrderVerifyApi;
@@ -27,6 +26,8 @@ using Microsoft.Win32;
 using PopupNotification;
 using Symbol = Core.BaseBroker.Symbol;
 using Timer = System.Windows.Forms.Timer;
+using ThreadSafeCollections;
+using EnBrokerage = libOrderVerifyApi.EnBrokerage;
 
 namespace Core.PELRATOR
 {
@@ -148,36 +149,36 @@ namespace Core.PELRATOR
         {
             switch (kind)
             {
-                case MCKind.MC:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.AutoBroker, apiAllowKey);
+                case MCKind.Profession:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_FENVIVIA, apiAllowKey);
                     _caption = "MultiCharts";
                     break;
-                case MCKind.MC_Skcom:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.TapTPBroker, apiAllowKey);
+                case MCKind.Yuanta:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_OBBERA, apiAllowKey);
                     _caption = "元大MultiCharts";
                     break;
-                case MCKind.MC_Fx888:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.CapitalBroker, apiAllowKey);
+                case MCKind.Capital:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_CAPITAL, apiAllowKey);
                     _caption = "群益MultiCharts";
                     break;
-                case MCKind.MC_KGI:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.KangHeBroker, apiAllowKey);
+                case MCKind.Concord:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_CONCORD, apiAllowKey);
                     _caption = "康和MultiCharts";
                     break;
-                case MCKind.MC_MasterLink:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.MaterialBroker, apiAllowKey);
+                case MCKind.Huanan:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_TALLALIO, apiAllowKey);
                     _caption = "華南MultiCharts";
                     break;
-                case MCKind.MC_PresidentSecuritiesBroker:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.PresidentBroker, apiAllowKey);
+                case MCKind.President:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_PRESIDENT, apiAllowKey);
                     _caption = "統一MultiCharts";
                     break;
-                case MCKind.MC_SinoPac:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.SinoPacBroker, apiAllowKey);
+                case MCKind.KGI:
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_EVTAVIK, apiAllowKey);
                     _caption = "凱基MultiCharts";
                     break;
                 default:
-                    _verifyApi = new OrderVerifyApi(EnBrokerage.AutoBroker, apiAllowKey);
+                    _verifyApi = new OrderVerifyApi(EnBrokerage.EB_FENVIVIA, apiAllowKey);
                     _caption = "MultiCharts";
                     break;
             }
@@ -384,7 +385,7 @@ namespace Core.PELRATOR
                 baseSetting.AccList.Clear();
                 baseSetting.SaveAccList();
 
-                if(baseSetting.InventoryCommonSetting.UpdateMode == InventoryUpdate.Reset)
+                if(baseSetting.InventoryCommonSetting.UpdateMode == InventoryUpdate.Auto)
                 {
                     baseSetting.ClearAllInventory();
                 }
@@ -456,7 +457,7 @@ namespace Core.PELRATOR
                 {
                     Thread.Sleep(300);
                     InfoLog("無設定連線");
-                    OnBrokerStateEvent(StateFlag.BrokerNotOpening, null, "無設定連線");
+                    OnBrokerStateEvent(StateFlag.ConnectFail, null, "無設定連線");
                 });
                 thread.Start();
             }
@@ -478,8 +479,8 @@ namespace Core.PELRATOR
                 // accounts only has its status repeated.
                 case StateFlag.Connecting:
                     break;
-                case StateFlag.AccountReadying:
-                    OnBrokerStateEvent(StateFlag.AccountReadying, bk, "已連線，正在取得帳號");
+                case StateFlag.LoginOK:
+                    OnBrokerStateEvent(StateFlag.LoginOK, bk, "已連線，正在取得帳號");
                     break;
                 default:
                     bool hasBeVerifyed = false;
@@ -557,7 +558,7 @@ namespace Core.PELRATOR
                 WarningLog($"下單機驗證[{arkID}]: 權限驗證失敗");
                 if (bk != null)
                 {
-                    OnBrokerStateEvent(StateFlag.Disconnected, bk, "FENVIVIA 權限驗證失敗");
+                    OnBrokerStateEvent(StateFlag.Disconnect, bk, "FENVIVIA 權限驗證失敗");
                 }
             }
         }
@@ -635,8 +636,8 @@ namespace Core.PELRATOR
                     setting.Base.AlarmManager.OnAlarmMsg += Setting_OnAlarmMsg;
                 }
             }
-            // Only MCKind.MC reports an error when no module is enabled.
-            if(kind == MCKind.MC && list.Count == 0)
+            // Only MCKind.Profession reports an error when no module is enabled.
+            if(kind == MCKind.Profession && list.Count == 0)
             {
                 NotificationManager.Error("下單機找不到可使用的交易模組", 0);
             }
@@ -741,8 +742,8 @@ namespace Core.PELRATOR
         public bool IsConnected { get; private set; }
 
         /// <summary>
-        /// Merges the per-broker states into one state for listeners. WaitCheckSettlement is passed
-        /// on only when every enabled broker has reached it. Connecting and AccountReadying are
+        /// Merges the per-broker states into one state for listeners. ConnectOK is passed
+        /// on only when every enabled broker has reached it. Connecting and LoginOK are
         /// swallowed once the router is connected.
         /// </summary>
         private void OnBrokerStateEvent(StateFlag flag, BrokerWrapper bw, string message)
@@ -762,46 +763,45 @@ namespace Core.PELRATOR
 
             switch (flag)
             {
-                case StateFlag.WaitCheckSettlement:
-                    if (allEnable.Any(b => b.State != StateFlag.WaitCheckSettlement))
+                case StateFlag.ConnectOK:
+                    if (allEnable.Any(b => b.State != StateFlag.ConnectOK))
                         return;
                     IsConnected = true;
                     break;
                 case StateFlag.Connecting:
-                case StateFlag.AccountReadying:
+                case StateFlag.LoginOK:
                     if (IsConnected)
                         return;
                     break;
                 // A failure while other brokers are still connecting only shows a warning. Once no
-                // broker is in progress, any failure is reported as ServerError, the time job
+                // broker is in progress, any failure is reported as ConnectError, the time job
                 // stops and wash orders are cancelled.
-                case StateFlag.Disconnected:
-                case StateFlag.BrokerNotOpening:
-                case StateFlag.NeedReconnect:
-                case StateFlag.Timeout:
-                case StateFlag.ServerError:
-                    if (allEnable.Any(o => o.State == StateFlag.Connecting || o.State == StateFlag.AccountReadying || o.State == StateFlag.WaitCheckSettlement))
+                case StateFlag.Disconnect:
+                case StateFlag.ConnectFail:
+                case StateFlag.NoResponse:
+                case StateFlag.ConnectError:
+                    if (allEnable.Any(o => o.State == StateFlag.Connecting || o.State == StateFlag.LoginOK || o.State == StateFlag.ConnectOK))
                     {
                         // No warning is shown when this broker or the new state is already
-                        // ServerError.
-                        if(flag != StateFlag.ServerError && bw.State != StateFlag.ServerError)
+                        // ConnectError.
+                        if(flag != StateFlag.ConnectError && bw.State != StateFlag.ConnectError)
                             NotificationManager.Warning($"{bw.Broker.BrokerDesc} 連線發生問題!: {message}", 30000);
                         return;
                     }
-                    flag = StateFlag.ServerError;
+                    flag = StateFlag.ConnectError;
                     CloseTimeJob();
                     CancelWashOrder();
                     IsConnected = false;
                     break;
             }
-            // Setting forms are locked while connected or connecting, and unlocked on ServerError.
-            BaseSetting.LockFormOpen(flag != StateFlag.ServerError);
+            // Setting forms are locked while connected or connecting, and unlocked on ConnectError.
+            BaseSetting.LockFormOpen(flag != StateFlag.ConnectError);
             lock (_connectionLocker)
             {
                 // IsConnectionBusy is set by Start and Close and cleared only here, when the
-                // merged state reaches WaitCheckSettlement or ServerError. Every other state keeps
+                // merged state reaches ConnectOK or ConnectError. Every other state keeps
                 // new Start or Close calls blocked.
-                IsConnectionBusy = !(flag == StateFlag.WaitCheckSettlement || flag == StateFlag.ServerError);
+                IsConnectionBusy = !(flag == StateFlag.ConnectOK || flag == StateFlag.ConnectError);
             }
             OnBrokerState?.Invoke(flag, message);
         }
@@ -848,15 +848,15 @@ namespace Core.PELRATOR
                 // Kinds not listed here leave KindStr empty.
                 switch (_mcKind)
                 {
-                    case MCKind.MC:
+                    case MCKind.Profession:
                         KindStr = "0";
                         break;
-                    case MCKind.MC_KGI:
-                    case MCKind.MC_Skcom:
-                    case MCKind.MC_MasterLink:
-                    case MCKind.MC_PresidentSecuritiesBroker:
-                    case MCKind.MC_SinoPac:
-                    case MCKind.MC_Fx888:
+                    case MCKind.Concord:
+                    case MCKind.Yuanta:
+                    case MCKind.Huanan:
+                    case MCKind.President:
+                    case MCKind.KGI:
+                    case MCKind.Capital:
                         KindStr = "1";
                         break;
                 }
@@ -925,27 +925,27 @@ namespace Core.PELRATOR
                     break;
                 case 30:
                     verifyState = VerifyStateFlag.NoPermission;
-                    stateFlag = StateFlag.BrokerNotOpening;
+                    stateFlag = StateFlag.ConnectFail;
                     msg = "FENVIVIA 權限失效";
                     break;
                 case 33:
                     verifyState = VerifyStateFlag.TickOut;
-                    stateFlag = StateFlag.ServerError;
+                    stateFlag = StateFlag.ConnectError;
                     msg = "FENVIVIA 權限重複登入，遭剔除";
                     break;
                 case -97:
                     verifyState = VerifyStateFlag.ServiceError;
-                    stateFlag = StateFlag.ServerError;
+                    stateFlag = StateFlag.ConnectError;
                     msg = "FENVIVIA 驗證伺服器錯誤";
                     break;
                 case -98:
                     verifyState = VerifyStateFlag.Timeout;
-                    stateFlag = StateFlag.ServerError;
+                    stateFlag = StateFlag.ConnectError;
                     msg = "FENVIVIA 權限驗證逾時";
                     break;
                 default:
                     verifyState = VerifyStateFlag.Disconnect;
-                    stateFlag = StateFlag.BrokerNotOpening;
+                    stateFlag = StateFlag.ConnectFail;
                     msg = "FENVIVIA 權限無法連線";
                     break;
             }
@@ -1008,7 +1008,7 @@ namespace Core.PELRATOR
                         WarningLog($"下單機離線錯誤:BrokerNo={sBrokerNo}, {e.StackTrace}");
                     }
                 }
-                OnBrokerState?.Invoke(StateFlag.Disconnected, $"下單機驗證失敗: Account={Account}");
+                OnBrokerState?.Invoke(StateFlag.Disconnect, $"下單機驗證失敗: Account={Account}");
             }
         }
         #endregion
@@ -1200,13 +1200,13 @@ namespace Core.PELRATOR
                     // DayTradeCanCross; all others send NewPosition.
                     if (orderSetting.DayTrade)
                     {
-                        InfoLog($"下單檢核-期貨市場更新交易參數: 當沖={orderSetting.DayTrade}, 進出場別={etype}=>{OrderEType.DayTradeCanCross}");
-                        etype = OrderEType.DayTradeCanCross;
+                        InfoLog($"下單檢核-期貨市場更新交易參數: 當沖={orderSetting.DayTrade}, 進出場別={etype}=>{OrderEType.DayTrade}");
+                        etype = OrderEType.DayTrade;
                     }
                     else
                     {
-                        InfoLog($"下單檢核-期貨市場更新交易參數: 當沖={orderSetting.DayTrade}, 進出場別={etype}=>{OrderEType.NewPosition}");
-                        etype = OrderEType.NewPosition; //期貨的自動交易當沖會送出不合法的IOC，改成新倉，如客戶有要求再改回來
+                        InfoLog($"下單檢核-期貨市場更新交易參數: 當沖={orderSetting.DayTrade}, 進出場別={etype}=>{OrderEType.Entry}");
+                        etype = OrderEType.Entry; //期貨的自動交易當沖會送出不合法的IOC，改成新倉，如客戶有要求再改回來
                     }
                 }
 
@@ -1215,10 +1215,10 @@ namespace Core.PELRATOR
                 string symbolName = symbol;
                 var setting = orderSetting.SymbolMod;
                 OrderSymbolInfo[] orderSymbolInfos = new OrderSymbolInfo[0];
-                if (setting.Modes.ContainsKey(SymbolSettingType.Group))
+                if (setting.Modes.ContainsKey(SymbolSettingType.GroupSymbol))
                 {
                     isGroupSymbol = true;
-                    string model = setting.Modes[SymbolSettingType.Group];
+                    string model = setting.Modes[SymbolSettingType.GroupSymbol];
                     SymbolGroup symbolGroup = baseSetting.GetSymbolGroup(model);
                     // A symbol group accepts exactly one unit per call. Each leg's own
                     // OrderQuantity sets its real size.
@@ -1245,7 +1245,7 @@ namespace Core.PELRATOR
                     }
                     
                     IList<SymbolSetting> symbolGroupSettings = null;
-                    if (action == BuySell.SellShort)
+                    if (action == BuySell.Sell)
                     {
                         symbolGroupSettings = symbolGroup.SellShortSymbolGroup;
                     }
@@ -1271,7 +1271,7 @@ namespace Core.PELRATOR
                         }
                         else
                         {
-                            bs = BuySell.SellShort;
+                            bs = BuySell.Sell;
                             q = -ss.OrderQuantity;
                         }
 
@@ -1333,13 +1333,13 @@ namespace Core.PELRATOR
                 int thisQty = quantity;
                 // Taiwan stock quantities are multiplied by 1000: 3 becomes 3000. OrigOrderQty
                 // keeps 3.
-                if (orderSetting.Market == MarketType.TaiwanStock)
+                if (orderSetting.Market == MarketType.TwStk)
                 {
                     thisQty = quantity * 1000;
                     InfoLog($"下單檢核-證券更新數量(*1000) {quantity} => {thisQty}");
                 }
                 // Automatic market orders always go out as IOC, whatever TIF was requested.
-                if (isAutoOrder == true && ptype == OrderPType.MarketOrder)
+                if (isAutoOrder == true && ptype == OrderPType.Market)
                 {
                     InfoLog($"下單檢核-自動市價單轉單別 {tif} => {TimeInForce.IOC}");
                     tif = TimeInForce.IOC;
@@ -1416,36 +1416,36 @@ namespace Core.PELRATOR
             {
                 masterOrder.State = MasterOrderState.Washing;
                 double washPrice = 0;
-                EnLimitStop lsType = EnLimitStop.Exclusions;
+                EnLimitStop lsType = EnLimitStop.LimitBuy;
                 // The watch direction depends on the original type and side: buy stops watch
                 // upward, sell stops watch downward. Other types keep Exclusions with a wash price
                 // of 0. The same mapping is repeated in CancelWashMechineOrder.
                 switch (masterOrder.OriginalPtype)
                 {
-                    case OrderPType.StopMarketOrder:
+                    case OrderPType.Stop:
                         {
                             if (masterOrder.Action == BuySell.Buy)
-                                lsType = EnLimitStop.WatchBiggerAndSendMarket;
+                                lsType = EnLimitStop.StopBuy;
                             else
-                                lsType = EnLimitStop.WatchSmallerAndSendMarket;
+                                lsType = EnLimitStop.StopSell;
                             washPrice = masterOrder.TriggerPrice;
                         }
                         break;
-                    case OrderPType.LimitOrder:
+                    case OrderPType.Limit:
                         {
                             if (masterOrder.Action == BuySell.Buy)
-                                lsType = EnLimitStop.Exclusions;
+                                lsType = EnLimitStop.LimitBuy;
                             else
-                                lsType = EnLimitStop.SupplierPractices;
+                                lsType = EnLimitStop.LimitSell;
                             washPrice = masterOrder.Price;
                         }
                         break;
-                    case OrderPType.StopLimitOrder:
+                    case OrderPType.StopLimit:
                         {
                             if (masterOrder.Action == BuySell.Buy)
-                                lsType = EnLimitStop.WatchBiggerAndDelivery;
+                                lsType = EnLimitStop.StopLimitBuy;
                             else
-                                lsType = EnLimitStop.WatchSmallerAndDelivery;
+                                lsType = EnLimitStop.StopLimitSell;
                             washPrice = masterOrder.TriggerPrice;
                         }
                         break;
@@ -1482,11 +1482,11 @@ namespace Core.PELRATOR
             {
                 // A market order with a concession is sent as a ROD limit order. Its price is left
                 // as given and its trigger is cleared.
-                if (masterOrder.DoAllowance && masterOrder.OriginalPtype == OrderPType.MarketOrder)
+                if (masterOrder.DoAllowance && masterOrder.OriginalPtype == OrderPType.Market)
                 {
                     int n = masterOrder.OrderSetting.AllowancePoint;
-                    InfoLog($"下單-更新(委託-讓價=>限價單): TradeID={masterOrder.TradeID}, OrderID={masterOrder.OrderID}, 商品名稱={masterOrder.MC_SymbolName}, 買賣別={masterOrder.Action}, 委託單類別={masterOrder.OriginalPtype}=>{OrderPType.LimitOrder}, 時間條件={masterOrder.Tif}=>{TimeInForce.ROD}, 讓價點數={n}, 委託價={masterOrder.Price}=>{masterOrder.Price}, 觸發價={masterOrder.TriggerPrice}=>0");
-                    masterOrder.Ptype = OrderPType.LimitOrder;
+                    InfoLog($"下單-更新(委託-讓價=>限價單): TradeID={masterOrder.TradeID}, OrderID={masterOrder.OrderID}, 商品名稱={masterOrder.MC_SymbolName}, 買賣別={masterOrder.Action}, 委託單類別={masterOrder.OriginalPtype}=>{OrderPType.Limit}, 時間條件={masterOrder.Tif}=>{TimeInForce.ROD}, 讓價點數={n}, 委託價={masterOrder.Price}=>{masterOrder.Price}, 觸發價={masterOrder.TriggerPrice}=>0");
+                    masterOrder.Ptype = OrderPType.Limit;
                     masterOrder.Tif = TimeInForce.ROD;
                     masterOrder.TriggerPrice = 0;
                 }
@@ -1500,7 +1500,7 @@ namespace Core.PELRATOR
             masterOrder.RecordLog("Step 2");
             // The price multiple applies only when the order goes out as limit or stop limit;
             // every other type uses 1.
-            if (masterOrder.Ptype == OrderPType.LimitOrder || masterOrder.Ptype == OrderPType.StopLimitOrder)
+            if (masterOrder.Ptype == OrderPType.Limit || masterOrder.Ptype == OrderPType.StopLimit)
                 masterOrder.MultiplePrice = masterOrder.OrderSetting.MultiplePrice;
             else
                 masterOrder.MultiplePrice = 1;
@@ -1633,21 +1633,21 @@ namespace Core.PELRATOR
 
                 switch (MakLimit)
                 {
-                    case EnLimitStop.Exclusions:
-                    case EnLimitStop.SupplierPractices:
+                    case EnLimitStop.LimitBuy:
+                    case EnLimitStop.LimitSell:
                         {
-                            if (mo.OrderSetting.LimitOrder == LimitOrderType.Market)
+                            if (mo.OrderSetting.LimitOrder == LimitOrderType.WashMarket)
                             {
-                                InfoLog($"限價單洗價-更新(洗價-市價=>市價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.MarketOrder}, TIF={mo.Tif}=>{TimeInForce.IOC}, 委託價={mo.Price}=>0, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
-                                mo.Ptype = OrderPType.MarketOrder;
+                                InfoLog($"限價單洗價-更新(洗價-市價=>市價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.Market}, TIF={mo.Tif}=>{TimeInForce.IOC}, 委託價={mo.Price}=>0, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
+                                mo.Ptype = OrderPType.Market;
                                 mo.Tif = TimeInForce.IOC;
                                 mo.Price = 0;
                                 mo.TriggerPrice = 0;
                             }
-                            else if (mo.OrderSetting.LimitOrder == LimitOrderType.Limit)
+                            else if (mo.OrderSetting.LimitOrder == LimitOrderType.WashAllowance)
                             {
-                                InfoLog($"限價單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.LimitOrder}, 委託價={mo.Price}=>{washPrice}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
-                                mo.Ptype = OrderPType.LimitOrder;
+                                InfoLog($"限價單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.Limit}, 委託價={mo.Price}=>{washPrice}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
+                                mo.Ptype = OrderPType.Limit;
                                 mo.Price = washPrice;
                                 mo.TriggerPrice = 0;
                             }
@@ -1659,21 +1659,21 @@ namespace Core.PELRATOR
                             }
                         }
                         break;
-                    case EnLimitStop.WatchBiggerAndSendMarket:
-                    case EnLimitStop.WatchSmallerAndSendMarket:
+                    case EnLimitStop.StopBuy:
+                    case EnLimitStop.StopSell:
                         {
-                            if (mo.OrderSetting.StopOrder == StopOrderType.Market)
+                            if (mo.OrderSetting.StopOrder == StopOrderType.WashMarket)
                             {
-                                InfoLog($"停止單洗價-更新(洗價-市價=>市價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.MarketOrder}, TIF={mo.Tif}=>{TimeInForce.IOC}, 委託價={mo.Price}=>0, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
-                                mo.Ptype = OrderPType.MarketOrder;
+                                InfoLog($"停止單洗價-更新(洗價-市價=>市價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.Market}, TIF={mo.Tif}=>{TimeInForce.IOC}, 委託價={mo.Price}=>0, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
+                                mo.Ptype = OrderPType.Market;
                                 mo.Tif = TimeInForce.IOC;
                                 mo.Price = 0;
                                 mo.TriggerPrice = 0;
                             }
-                            else if (mo.OrderSetting.StopOrder == StopOrderType.Limit)
+                            else if (mo.OrderSetting.StopOrder == StopOrderType.WashAllowance)
                             {
-                                InfoLog($"停止單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.LimitOrder}, 委託價={mo.Price}=>{washPrice}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
-                                mo.Ptype = OrderPType.LimitOrder;
+                                InfoLog($"停止單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.Limit}, 委託價={mo.Price}=>{washPrice}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{washPrice}");
+                                mo.Ptype = OrderPType.Limit;
                                 mo.Price = washPrice;
                                 mo.TriggerPrice = 0;
                             }
@@ -1683,14 +1683,14 @@ namespace Core.PELRATOR
                             }
                         }
                         break;
-                    case EnLimitStop.WatchBiggerAndDelivery:
+                    case EnLimitStop.StopLimitBuy:
                     // A stop limit order keeps its own limit price. The wash price only decided
                     // when it is sent.
-                    case EnLimitStop.WatchSmallerAndDelivery:
+                    case EnLimitStop.StopLimitSell:
                         {
                             double nowValue = mo.Price;
-                            InfoLog($"停止限價單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.LimitOrder}, 委託價={mo.Price}=>{nowValue}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{nowValue}");
-                            mo.Ptype = OrderPType.LimitOrder;
+                            InfoLog($"停止限價單洗價-更新(洗價-讓價=>限價單): TradeID={mo.TradeID}, OrderID={mo.OrderID}, 商品名稱={symbol}, 委託單類別={mo.Ptype}=>{OrderPType.Limit}, 委託價={mo.Price}=>{nowValue}, 觸發價={mo.TriggerPrice}=>0, 原始委託價={mo.OrigOrderPrice}=>{nowValue}");
+                            mo.Ptype = OrderPType.Limit;
                             mo.Price = nowValue;
                             mo.TriggerPrice = 0;
                         }
@@ -1737,16 +1737,16 @@ namespace Core.PELRATOR
         {
             switch (type)
             {
-                case EnLimitStop.Exclusions:
-                case EnLimitStop.WatchSmallerAndSendMarket:
-                case EnLimitStop.WatchSmallerAndDelivery:
-                    return EWashDirection.SmallerOrEqual;
-                case EnLimitStop.SupplierPractices:
-                case EnLimitStop.WatchBiggerAndSendMarket:
-                case EnLimitStop.WatchBiggerAndDelivery:
-                    return EWashDirection.BiggerOrEqual;
+                case EnLimitStop.LimitBuy:
+                case EnLimitStop.StopSell:
+                case EnLimitStop.StopLimitSell:
+                    return EWashDirection.Down;
+                case EnLimitStop.LimitSell:
+                case EnLimitStop.StopBuy:
+                case EnLimitStop.StopLimitBuy:
+                    return EWashDirection.Up;
                 default:
-                    return EWashDirection.Both;
+                    return EWashDirection.Unknow;
             }
         }
 
@@ -1784,7 +1784,7 @@ namespace Core.PELRATOR
 
                     // The new quantity arrives unscaled, like PlaceOrder's, and gets the same
                     // multiplication by 1000 for Taiwan stock.
-                    if(masterOrder.OrderSetting.Market == MarketType.TaiwanStock)
+                    if(masterOrder.OrderSetting.Market == MarketType.TwStk)
                     {
                         int thisQty = quantity * 1000;
                         InfoLog($"改單-證券更新數量(*1000) {quantity} => {thisQty}");
@@ -1830,7 +1830,7 @@ namespace Core.PELRATOR
                     // State is set before cancelling so the cancel replies take the modify path in
                     // Borker_OnOrderReply.
                     masterOrder.State = MasterOrderState.Modify_Cancelling;
-                    if (masterOrder.OrderSetting.Market == MarketType.TaiwanStock)
+                    if (masterOrder.OrderSetting.Market == MarketType.TwStk)
                     {
                         int thisQty = quantity * 1000;
                         InfoLog($"改單-證券更新數量(*1000) {quantity} => {thisQty}");
@@ -1894,31 +1894,31 @@ namespace Core.PELRATOR
         private void CancelWashMechineOrder(MasterOrder master)
         {
             master.RecordLog("Cancel");
-            EnLimitStop irriType = EnLimitStop.Exclusions;
+            EnLimitStop irriType = EnLimitStop.LimitBuy;
             switch (master.OriginalPtype)
             {
-                case OrderPType.StopMarketOrder:
+                case OrderPType.Stop:
                     {
                         if (master.Action == BuySell.Buy)
-                            irriType = EnLimitStop.WatchBiggerAndSendMarket;
+                            irriType = EnLimitStop.StopBuy;
                         else
-                            irriType = EnLimitStop.WatchSmallerAndSendMarket;
+                            irriType = EnLimitStop.StopSell;
                     }
                     break;
-                case OrderPType.LimitOrder:
+                case OrderPType.Limit:
                     {
                         if (master.Action == BuySell.Buy)
-                            irriType = EnLimitStop.Exclusions;
+                            irriType = EnLimitStop.LimitBuy;
                         else
-                            irriType = EnLimitStop.SupplierPractices;
+                            irriType = EnLimitStop.LimitSell;
                     }
                     break;
-                case OrderPType.StopLimitOrder:
+                case OrderPType.StopLimit:
                     {
                         if (master.Action == BuySell.Buy)
-                            irriType = EnLimitStop.WatchBiggerAndDelivery;
+                            irriType = EnLimitStop.StopLimitBuy;
                         else
-                            irriType = EnLimitStop.WatchSmallerAndDelivery;
+                            irriType = EnLimitStop.StopLimitSell;
                     }
                     break;
                 default:
@@ -1929,7 +1929,7 @@ namespace Core.PELRATOR
         }
 
         /// <summary>
-        /// Sends cancels for pieces still Sending or SendOK. Returns false when the order is
+        /// Sends cancels for pieces still Sending, SendOk or OrderOk. Returns false when the order is
         /// missing, when it is not in OrderOK, Cancelling or Modify_Cancelling, or, outside a
         /// modify, when some piece is already filled. A false result does not undo cancels already
         /// sent.
@@ -1954,15 +1954,15 @@ namespace Core.PELRATOR
                 {
                     foreach (var o in masterOrder.Orders)
                     {
-                        if (o.State == OrderState.Sending || o.State == OrderState.SendOK)
+                        if (o.State == OrderState.Sending || o.State == OrderState.SendOk || o.State == OrderState.OrderOk)
                         {
                             InfoLog($"刪單(PELRATOR 已委託): 主圖流水號={o.TradeID}, 原始委託流水號={o.OrderID}, 商品代碼={o.Symbol.M_Code}, 買賣別={o.O_BSCode1}, 委託單別={o.O_PType}, 委託價位={o.O_Price}, 委託口數={o.O_Quantity}");
                             o.Broker.CancelOrder(o);
                             cancelCount += 1;
                         }
-                        else if (!isModify && (o.State == OrderState.PartFilled || o.State == OrderState.Filled))
+                        else if (!isModify && (o.State == OrderState.PartDeal || o.State == OrderState.DealAll))
                         {
-                            string filledStr = o?.State == OrderState.Filled || o?.State == OrderState.PartFilled ? "已成交委託" : "未回報委託";
+                            string filledStr = o?.State == OrderState.DealAll || o?.State == OrderState.PartDeal ? "已成交委託" : "未回報委託";
                             string log = $"刪單失敗-{filledStr}: 主圖流水號={o.TradeID}, 原始委託流水號={o.OrderID}, 商品代碼={o.Symbol.M_Code}, 狀態={o.State}";
                             InfoLog(log);
                             isOk = false;
@@ -2125,12 +2125,12 @@ namespace Core.PELRATOR
                 // deal for the original quantity is reported, the order is marked DealAll and
                 // removed. Every later broker reply for this OrderID is then logged as finished
                 // and ignored.
-                if (masterOrder.OrderSetting.PreDeal && flag == OrderReplyFlag.Submitted)
+                if (masterOrder.OrderSetting.PreDeal && flag == OrderReplyFlag.OrderOK)
                 {
                     // Stop market orders use the original trigger price as the fill price; all
                     // other types use the original order price. OrigOrderQty is the unscaled
                     // quantity, e.g. 2 for a stock order sent as 2000.
-                    double dealPrice = masterOrder.OriginalPtype == OrderPType.StopMarketOrder ? masterOrder.OrigOrderTriggerPrice : masterOrder.OrigOrderPrice;
+                    double dealPrice = masterOrder.OriginalPtype == OrderPType.Stop ? masterOrder.OrigOrderTriggerPrice : masterOrder.OrigOrderPrice;
                     int dealQty = masterOrder.OrigOrderQty;
                     // The simulated deal is stamped with the current time as HHmmssfff.
                     DealReplyData preDeal = DealReplyData.BuildDealbySingle(DateTime.Now.ToString("HHmmssfff"), dealPrice, dealQty);
@@ -2159,8 +2159,8 @@ namespace Core.PELRATOR
                             }
                         }
                         break;
-                    case OrderReplyFlag.HaveErrWithSymbol:
-                    case OrderReplyFlag.Rejected:
+                    case OrderReplyFlag.SendFail:
+                    case OrderReplyFlag.OrderFail:
                         {
                             // The reject is counted only for settings of the matching module.
                             // Taiwan stock symbols go to Stock; every other symbol goes to Future.
@@ -2210,7 +2210,7 @@ namespace Core.PELRATOR
                             }
                         }
                         break;
-                    case OrderReplyFlag.DeleteOK:
+                    case OrderReplyFlag.CancelOK:
                         {
                             if (thisCancelQty == null)
                             {
@@ -2278,7 +2278,7 @@ namespace Core.PELRATOR
 
                                     foreach (var o in resendOrders)
                                     {
-                                        o.O_PType = OrderPType.MarketOrder;
+                                        o.O_PType = OrderPType.Market;
                                         o.O_TIF = TimeInForce.IOC;
                                         // The send is posted to the UI thread, so it runs after
                                         // this handler has returned and released
@@ -2296,7 +2296,7 @@ namespace Core.PELRATOR
                             }
                         }
                         break;
-                    case OrderReplyFlag.ModifyErr:
+                    case OrderReplyFlag.CancelFail:
                         {
                             if (masterOrder.State == MasterOrderState.Modify_Cancelling)
                             {
@@ -2376,7 +2376,7 @@ namespace Core.PELRATOR
 
                         foreach(var o in resendOrders)
                         {
-                            o.O_PType = OrderPType.MarketOrder;
+                            o.O_PType = OrderPType.Market;
                             o.O_TIF = TimeInForce.IOC;
                             _ui_Control.BeginInvoke(new Action((() =>
                             {
@@ -2552,13 +2552,13 @@ namespace Core.PELRATOR
         {
             switch (market)
             {
-                case MarketType.TaiwanStock:
+                case MarketType.TwStk:
                     return "S";
-                case MarketType.TaiwanFuture:
+                case MarketType.TwFut:
                     return "F";
-                case MarketType.InternationalStock:
+                case MarketType.FrStk:
                     return "RS";
-                case MarketType.InternationalFuture:
+                case MarketType.FrFut:
                     return  "RF";
             }
             return "";
@@ -2573,9 +2573,9 @@ namespace Core.PELRATOR
             {
                 case OrderReplyFlag.SendOK:
                     return AppOrderStateEnum.PreSubmitted;
-                case OrderReplyFlag.Submitted:
+                case OrderReplyFlag.OrderOK:
                     return AppOrderStateEnum.Submitted;
-                case OrderReplyFlag.DeleteOK:
+                case OrderReplyFlag.CancelOK:
                     return AppOrderStateEnum.Canceled;
                 default:
                     return AppOrderStateEnum.Rejected;
@@ -2612,7 +2612,7 @@ namespace Core.PELRATOR
             {
                 case DealReplyFlag.PartDeal:
                     return AppOrderStateEnum.PartFilled;
-                case DealReplyFlag.WholeDeal:
+                case DealReplyFlag.DealOK:
                     return AppOrderStateEnum.FullFilled;
                 default:
                     return AppOrderStateEnum.Rejected;
@@ -2812,15 +2812,15 @@ namespace Core.PELRATOR
                                     // Only these three pairs of original type and module setting
                                     // are switched: a market order sent with a concession, a limit
                                     // order sent at its limit, and a stop order sent as a limit.
-                                    if (o.OriginalPtype == OrderPType.MarketOrder && o.OrderSetting.MarketOrder == MarketOrderType.Allowance)
+                                    if (o.OriginalPtype == OrderPType.Market && o.OrderSetting.MarketOrder == MarketOrderType.OrderAllowance)
                                     {
                                         isSwitchReady = true;
                                     }
-                                    else if (o.OriginalPtype == OrderPType.LimitOrder && o.OrderSetting.LimitOrder == LimitOrderType.Limit)
+                                    else if (o.OriginalPtype == OrderPType.Limit && o.OrderSetting.LimitOrder == LimitOrderType.WashAllowance)
                                     {
                                         isSwitchReady = true;
                                     }
-                                    else if (o.OriginalPtype == OrderPType.StopMarketOrder && o.OrderSetting.StopOrder == StopOrderType.Limit)
+                                    else if (o.OriginalPtype == OrderPType.Stop && o.OrderSetting.StopOrder == StopOrderType.WashAllowance)
                                     {
                                         isSwitchReady = true;
                                     }
@@ -2834,13 +2834,13 @@ namespace Core.PELRATOR
                                         if (span.TotalMilliseconds > (o.OrderGroup.AutoMarketSeconds * 1000))
                                         {
                                             InfoLog($"應立即成交之讓價單轉單作業-開始 OrderID = {o.OrderID}");
-                                            // Only pieces still Sending or SendOK are cancelled.
+                                            // Only pieces still Sending, SendOk or OrderOk are cancelled.
                                             // Pieces already filled or rejected are left as they
                                             // are.
                                             bool hasCancelOK = true;
                                             foreach (var order in o.Orders)
                                             {
-                                                if (order.State == OrderState.Sending || order.State == OrderState.SendOK)
+                                                if (order.State == OrderState.Sending || order.State == OrderState.SendOk || order.State == OrderState.OrderOk)
                                                 {
                                                     if (!order.Broker.CancelOrder(order))
                                                     {
@@ -2908,7 +2908,7 @@ namespace Core.PELRATOR
             {
                 switch (kvp.Key)
                 {
-                    case SymbolSettingType.Month:
+                    case SymbolSettingType.SwitchMonth:
                         {
                             string yyyymm;
                             if (!setting.TryGetSwitchMonthModeYM(kvp.Value, out yyyymm))
@@ -2921,7 +2921,7 @@ namespace Core.PELRATOR
                             symbolName = m_symbol;
                         }
                         break;
-                    case SymbolSettingType.StrickPrice:
+                    case SymbolSettingType.StrikePrice:
                         {
                             int mod = 0;
                             string key = kvp.Value;
@@ -3045,9 +3045,9 @@ namespace Core.PELRATOR
         /// </summary>
         private bool CheckNonGroupSymbolOrder(OrderPType ptype, OrderSetting oSetting)
         {
-            if (ptype == OrderPType.StopLimitOrder)
+            if (ptype == OrderPType.StopLimit)
             {
-                if(oSetting.StopLimitOrder != StopLimitOrderType.Market && oSetting.StopLimitOrder != StopLimitOrderType.Limit)
+                if(oSetting.StopLimitOrder != StopLimitOrderType.OrderStopLimit && oSetting.StopLimitOrder != StopLimitOrderType.WashAllowance)
                 {
                     return false;
                 }
@@ -3061,19 +3061,19 @@ namespace Core.PELRATOR
         /// </summary>
         private bool CheckGroupSymbolOrder(OrderPType ptype, OrderSetting oSetting)
         {
-            if (ptype == OrderPType.MarketOrder)
+            if (ptype == OrderPType.Market)
             {
-                if (oSetting.MarketOrder == MarketOrderType.Market)
+                if (oSetting.MarketOrder == MarketOrderType.OrderMarket)
                     return true;
             }
-            else if (ptype == OrderPType.LimitOrder)
+            else if (ptype == OrderPType.Limit)
             {
-                if (oSetting.LimitOrder == LimitOrderType.Market)
+                if (oSetting.LimitOrder == LimitOrderType.WashMarket)
                     return true;
             }
-            else if (ptype == OrderPType.StopMarketOrder)
+            else if (ptype == OrderPType.Stop)
             {
-                if (oSetting.StopOrder == StopOrderType.Market)
+                if (oSetting.StopOrder == StopOrderType.WashMarket)
                     return true;
             }
             return false;
@@ -3087,70 +3087,70 @@ namespace Core.PELRATOR
         {
             o_etype = etype;
             o_action = action;
-            if (type == StockInOutMode.OnlyCash)
+            if (type == StockInOutMode.現股波段)
             {
-                if (action == BuySell.Buy && etype == OrderEType.MarginPurchase)
+                if (action == BuySell.Buy && etype == OrderEType.Entry)
                 {
-                    o_etype = OrderEType.CashDelivery;
+                    o_etype = OrderEType.StockGn;
                     o_action = BuySell.Buy;
                 }
-                else if (action == BuySell.SellShort && etype == OrderEType.ShortSale_OtherFilding)
+                else if (action == BuySell.Sell && etype == OrderEType.Exit)
                 {
-                    o_etype = OrderEType.CashDelivery;
-                    o_action = BuySell.SellShort;
+                    o_etype = OrderEType.StockGn;
+                    o_action = BuySell.Sell;
                 }
                 else
                 {
                     return false;
                 }
             }
-            else if (type == StockInOutMode.OnlyMarginPurchase)
+            else if (type == StockInOutMode.資券當沖)
             {
-                if (action == BuySell.Buy && etype == OrderEType.MarginPurchase) //自買自賣
+                if (action == BuySell.Buy && etype == OrderEType.Entry) //自買自賣
                 {
-                    o_etype = OrderEType.MarginTrading;
+                    o_etype = OrderEType.StockCr;
                     o_action = BuySell.Buy;
                 }
-                if (action == BuySell.SellShort && etype == OrderEType.ShortSale_OtherFilding) //同沖
+                if (action == BuySell.Sell && etype == OrderEType.Exit) //同沖
                 {
-                    o_etype = OrderEType.MarginTrading;
-                    o_action = BuySell.SellShort;
+                    o_etype = OrderEType.StockCr;
+                    o_action = BuySell.Sell;
                 }
-                if (action == BuySell.SellShort && etype == OrderEType.MarginPurchase)//沖買
+                if (action == BuySell.Sell && etype == OrderEType.Entry)//沖買
                 {
-                    o_etype = OrderEType.ShortSale_SelfPreferred;
-                    o_action = BuySell.SellShort;
+                    o_etype = OrderEType.StockDb;
+                    o_action = BuySell.Sell;
                 }
-                if (action == BuySell.Buy && etype == OrderEType.ShortSale_OtherFilding) //現沖
+                if (action == BuySell.Buy && etype == OrderEType.Exit) //現沖
                 {
-                    o_etype = OrderEType.ShortSale_SelfPreferred;
+                    o_etype = OrderEType.StockDb;
                     o_action = BuySell.Buy;
                 }
             }
-            else if(type == StockInOutMode.OnlyBuyMargin)
+            else if(type == StockInOutMode.現股當沖)
             {
                 if(action == BuySell.Buy) 
                 {
-                    o_etype = OrderEType.CashDelivery;//現股買進
+                    o_etype = OrderEType.StockGn;//現股買進
                     o_action = BuySell.Buy;
                 }
-                if (action == BuySell.SellShort) // 資賣
+                if (action == BuySell.Sell) // 資賣
                 {
-                    o_etype = OrderEType.MarginSale;
-                    o_action = BuySell.SellShort;
+                    o_etype = OrderEType.StockDayTrade;
+                    o_action = BuySell.Sell;
                 }
             }
             else
             {
                 if (action == BuySell.Buy)
                 {
-                    o_etype = OrderEType.MarginTrading;//資買(自買自賣)
+                    o_etype = OrderEType.StockCr;//資買(自買自賣)
                     o_action = BuySell.Buy;
                 }
-                if (action == BuySell.SellShort) //同沖
+                if (action == BuySell.Sell) //同沖
                 {
-                    o_etype = OrderEType.ShortSale_SelfPreferred;
-                    o_action = BuySell.SellShort;
+                    o_etype = OrderEType.StockDb;
+                    o_action = BuySell.Sell;
                 }
             }
             return true;
@@ -3165,29 +3165,29 @@ namespace Core.PELRATOR
                 {
                     switch (info.Market)
                     {
-                        case MarketType.TaiwanFuture:
-                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.台灣期貨))
+                        case MarketType.TwFut:
+                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.TwFut))
                             {
                                 errMsg = "下單檢核-此帳號不具有內期權限";
                                 return false;
                             }
                             break;
-                        case MarketType.InternationalFuture:
-                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.國際期貨))
+                        case MarketType.FrFut:
+                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.FrFut))
                             {
                                 errMsg = "下單檢核-此帳號不具有外期權限";
                                 return false;
                             }
                             break;
-                        case MarketType.TaiwanStock:
-                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.台灣證券))
+                        case MarketType.TwStk:
+                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.TwStk))
                             {
                                 errMsg = "下單檢核-此帳號不具有國內證券權限";
                                 return false;
                             }
                             break;
-                        case MarketType.InternationalStock:
-                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.國際證券))
+                        case MarketType.FrStk:
+                            if (!acc.AccRec.AccMarket.IsContain(AccMarket.FrStk))
                             {
                                 errMsg = "下單檢核-此帳號不具有國外證券權限";
                                 return false;

@@ -57,9 +57,9 @@ namespace Core.Setting.Future.Forms
 
         private void InitializeForm()
         {
-            // Only the Channel kind may edit connections. Other kinds get a read-only grid without
+            // Only the Profession kind may edit connections. Other kinds get a read-only grid without
             // add or delete.
-            if (_setting.MultiChartsKind != MCKind.Channel)
+            if (_setting.MultiChartsKind != MCKind.Profession)
             {
                 dgvConnections.ReadOnly = true;
                 dgvConnections.AllowUserToAddRows = false;
@@ -149,11 +149,15 @@ namespace Core.Setting.Future.Forms
                 _brokerConnectViewModels.Clear();
             }
 
+            // The grid is unbound while the list is refilled and bound again after: Mono's grid
+            // fails on rows added under its new row, and maps columns only when it is bound.
+            dgvConnections.DataSource = null;
             foreach (var connInfo in _connInfoList)
             {
                 var vm = CreateBrokerConnectViewModel(connInfo);
                 _brokerConnectViewModels.Add(vm);
             }
+            dgvConnections.DataSource = _dgvConnectsSource;
 
             // The stored wait may be 5 to 9, which is below the editor's minimum of 10, and
             // NumericUpDown throws when Value is set below Minimum. The minimum is lowered while
@@ -390,7 +394,7 @@ namespace Core.Setting.Future.Forms
             if (parent == null || e.RowIndex < 0) { return; }
 
             #region 取多廣選單狀態
-            if (e.ColumnIndex == dgvColumn_Enabled.Index && _setting.MultiChartsKind == MCKind.Channel)
+            if (e.ColumnIndex == dgvColumn_Enabled.Index && _setting.MultiChartsKind == MCKind.Profession)
             {
                 // EditedFormattedValue reflects the state after this click. Only switching a row
                 // on runs the connection test.
@@ -427,7 +431,7 @@ namespace Core.Setting.Future.Forms
             #endregion
 
             #region 券商選單
-            else if (e.ColumnIndex == dgvColumn_SelBroker.Index && _setting.MultiChartsKind == MCKind.Channel)
+            else if (e.ColumnIndex == dgvColumn_SelBroker.Index && _setting.MultiChartsKind == MCKind.Profession)
             {
                 ShowBrokerSelectMenu(parent, e.ColumnIndex, e.RowIndex);
             }

@@ -268,7 +268,7 @@ namespace Core.Setting.Future.Forms
             }
 
             /// <summary>
-            /// The button is usable for OnDemand, Ready and Offline only. The attribute declares
+            /// The button is usable for Connecting, ConnectOK and LoginOK only. The attribute declares
             /// that this value depends on Flag.
             /// </summary>
             [ExtLib.PropertyChanged.ChangeDependOn("Flag")]
@@ -278,9 +278,9 @@ namespace Core.Setting.Future.Forms
                 {
                     switch (_flag)
                     {
-                        case StateFlag.OnDemand:
-                        case StateFlag.Ready:
-                        case StateFlag.Offline:
+                        case StateFlag.Connecting:
+                        case StateFlag.ConnectOK:
+                        case StateFlag.LoginOK:
                             return true;
                         default:
                             return false;
@@ -351,7 +351,7 @@ namespace Core.Setting.Future.Forms
 
         private bool CanUserDisconnect(StateFlag flag)
         {
-            if (flag == StateFlag.OnDemand || flag == StateFlag.Offline)
+            if (flag == StateFlag.Connecting || flag == StateFlag.LoginOK)
                 return true;
             return false;
         }

@@ -40,7 +40,7 @@ namespace Core.Setting.Future.Forms
         }
 
         /// <summary>
-        /// Offline and Ready count as success and clear the note. OnDemand and Confirm show the
+        /// LoginOK and ConnectOK count as success and clear the note. Connecting and NoResponse show the
         /// test as still connecting. Any other flag is a failure, and the broker's message goes
         /// into the note.
         /// </summary>
@@ -59,13 +59,13 @@ namespace Core.Setting.Future.Forms
 
             switch (flag)
             {
-                case (StateFlag.Offline):
-                case (StateFlag.Ready):
+                case (StateFlag.LoginOK):
+                case (StateFlag.ConnectOK):
                     displayMessage = "恭喜! 您的連線測試成功!";
                     tbNote.Text = string.Empty;
                     break;
-                case (StateFlag.OnDemand):
-                case (StateFlag.Confirm):
+                case (StateFlag.Connecting):
+                case (StateFlag.NoResponse):
                     {
                         displayMessage = "連線中...";
                         break;

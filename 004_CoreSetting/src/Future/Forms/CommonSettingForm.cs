@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Core.Setting.Future.Forms.Controls;
 
 namespace Core.Setting.Future.Forms
 {
@@ -10,7 +9,7 @@ namespace Core.Setting.Future.Forms
         private FutureSetting _setting;
         private CommonSetting _commonSetting;
         /// <summary>
-        /// Raised only from the general page's save button.
+        /// Raised only from the log page's save button.
         /// </summary>
         public delegate void SettingChange(CommonSetting setting);
         public event SettingChange OnCommonSettingChange;
@@ -338,9 +337,6 @@ namespace Core.Setting.Future.Forms
         private void btnCmSave_Click(object sender, EventArgs e)
         {
             WriteCommonSetting();
-            // Raised after the write and before the registry save, so subscribers see the updated
-            // _commonSetting.
-            OnCommonSettingChange?.Invoke(_commonSetting);
             SaveSetting();
         }
 
@@ -354,6 +350,9 @@ namespace Core.Setting.Future.Forms
         private void btnLsSave_Click(object sender, EventArgs e)
         {
             WriteLogSetting();
+            // Raised after the write and before the registry save, so subscribers see the updated
+            // LogPath.
+            OnCommonSettingChange?.Invoke(_commonSetting);
             SaveSetting();
         }
 

@@ -97,7 +97,7 @@ namespace Core.Setting.Future.Forms
                 }
             }
 
-            private OrderEType _exitType = OrderEType.Close;
+            private OrderEType _exitType = OrderEType.Exit;
             public OrderEType ExitType
             {
                 get
@@ -118,9 +118,9 @@ namespace Core.Setting.Future.Forms
                 {
                     switch (ExitType)
                     {
-                        // Only OpenWithAvgPrice shows its enum description. Close, the default,
-                        // and any other value show the placeholder text.
-                        case OrderEType.OpenWithAvgPrice:
+                        // Only Exit, the default, shows its enum description. Any other
+                        // value shows the placeholder text.
+                        case OrderEType.Exit:
                             return ExitType.GetEnumDescription();
                     }
                     return "[舊約平倉單交易型態]";
@@ -626,7 +626,7 @@ namespace Core.Setting.Future.Forms
                 var symbol = new Symbol(_model.SymbolCode);
                 // Re-keying happens only when no position already exists under the new account,
                 // symbol and kind. Either way the grid then moves to the new key if it exists.
-                if (state != null && _setting.GetInventoryState(_model.Account.ToString(), symbol.M_Code, _model.InventoryKind) == null)
+                if (state != null && _setting.GetInventoryState(_model.Account.AccKey, symbol.M_Code, _model.InventoryKind) == null)
                 {
                     _setting.ChangeInventoryKey(state, _model.Account, new Symbol(_model.SymbolCode), _model.InventoryKind);
                 }

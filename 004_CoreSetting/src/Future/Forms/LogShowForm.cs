@@ -351,7 +351,7 @@ namespace Core.Setting.Future.Forms
                            Random r = new Random();
                            while (true)
                            {
-                               _setting_OnWrittenLog(SettingType.Future, ELogType.Normal, "Test", @"C:\MC_ORDER_V2_Logs\Future_x64_20211006.log", "壓力測試", "測試亂數:" + r.Next(0, 100));
+                               _setting_OnWrittenLog(SettingType.Future, ELogType.Info, "Test", @"C:\MC_ORDER_V2_Logs\Future_x64_20211006.log", "壓力測試", "測試亂數:" + r.Next(0, 100));
                                Thread.Sleep(r.Next(50, 150));
                            }
                        });

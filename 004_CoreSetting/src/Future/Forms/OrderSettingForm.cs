@@ -161,7 +161,7 @@ namespace Core.Setting.Future.Forms
                 }
             }
 
-            private MarketType _market = MarketType.Futures;
+            private MarketType _market = MarketType.TwFut;
 
             public MarketType Market
             {
@@ -472,7 +472,7 @@ namespace Core.Setting.Future.Forms
                 }
             }
 
-            private MarketType _market = MarketType.Futures;
+            private MarketType _market = MarketType.TwFut;
 
             public MarketType Market
             {
@@ -549,7 +549,7 @@ namespace Core.Setting.Future.Forms
                 }
             }
 
-            private MarketType _market = MarketType.Futures;
+            private MarketType _market = MarketType.TwFut;
 
             public MarketType Market
             {
@@ -626,7 +626,7 @@ namespace Core.Setting.Future.Forms
             InitializeSymbolGroupForm();
             InitializeOrderAccountListForm();
             // The account-group tab is removed unless MultiChartsKind is MC.
-            if (setting.MultiChartsKind != MCKind.MC)
+            if (setting.MultiChartsKind != MCKind.Profession)
             {
                 tabControl.TabPages.Remove(tabPage4);
             }
@@ -638,8 +638,8 @@ namespace Core.Setting.Future.Forms
         {
             _marketTypes.Clear();
             // Only Futures and CFD are offered as market types in every grid.
-            _marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.Futures));
-            _marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.CFD));
+            _marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.TwFut));
+            _marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.FrFut));
 
             _marketOrderTypes.Clear();
             // Enum.GetValues returns members sorted by value, so every drop-down lists types in
@@ -1168,6 +1168,7 @@ namespace Core.Setting.Future.Forms
             }
 
             _dgvOrderGroupSource.DataSource = group.Settings;
+            BindGrid(dgvOrderGroup, _dgvOrderGroupSource);
             DefaultSetting_CheckBox.Checked = group.UseDefault;
             if (group.UseDefault)
             {
@@ -1182,8 +1183,8 @@ namespace Core.Setting.Future.Forms
             // previous group's default row is not left on screen.
             if (group.DefaultSetting.Count > 0)
             {
-                dgvDefaultSetting.DataSource = _dgvDefaultSource;
                 _dgvDefaultSource.DataSource = group.DefaultSetting;
+                dgvDefaultSetting.DataSource = _dgvDefaultSource;
             }
             else
             {
@@ -1404,7 +1405,7 @@ namespace Core.Setting.Future.Forms
                 // before the model is added and after its change handler is attached.
                 if (model.DefaultSetting.Count > 0 && model.DefaultSetting[0].Market == default(MarketType))
                 {
-                    model.DefaultSetting[0].Market = MarketType.Futures;
+                    model.DefaultSetting[0].Market = MarketType.TwFut;
                 }
                 _orderGroupModels.Add(model);
             }
@@ -1488,7 +1489,7 @@ namespace Core.Setting.Future.Forms
             model.DefaultSetting.Add(CreateOrderSettingViewModel(OrderGroup.DefaultSettingBuildString));
             if (model.DefaultSetting[0].Market == default(MarketType))
             {
-                model.DefaultSetting[0].Market = MarketType.Futures;
+                model.DefaultSetting[0].Market = MarketType.TwFut;
             }
             _orderGroupModels.Add(model);
             // The group is selected by name. With repeated names, the first match wins.
@@ -1838,6 +1839,7 @@ namespace Core.Setting.Future.Forms
             StrikePriceGroupViewModel model = cbStrikePriceGroup.SelectedItem as StrikePriceGroupViewModel;
             dgvStrikePrice.Enabled = model != null;
             _dgvStrikePriceSource.DataSource = model?.StrikePrices;
+            BindGrid(dgvStrikePrice, _dgvStrikePriceSource);
             nExchMultiple.DataBindings.Clear();
             if (model != null)
             {
@@ -2170,8 +2172,10 @@ namespace Core.Setting.Future.Forms
             SymbolGroupViewModel model = cbSymbolGroup.SelectedItem as SymbolGroupViewModel;
             dgvSymbolBuy.Enabled = model != null;
             _dgvSymbolBuySource.DataSource = model?.BuySymbolGroup;
+            BindGrid(dgvSymbolBuy, _dgvSymbolBuySource);
             dgvSymbolSell.Enabled = model != null;
             _dgvSymbolSellSource.DataSource = model?.SellSymbolGroup;
+            BindGrid(dgvSymbolSell, _dgvSymbolSellSource);
         }
 
         /// <summary>
@@ -2436,6 +2440,17 @@ namespace Core.Setting.Future.Forms
             AccountGroupViewModel model = cbAccountGroup.SelectedItem as AccountGroupViewModel;
             dgvAccountGroup.Enabled = model != null;
             _dgvAccountGroupSource.DataSource = model?.Settings;
+            BindGrid(dgvAccountGroup, _dgvAccountGroupSource);
+        }
+
+        /// <summary>
+        /// Mono's grid maps its columns to the row properties only when its DataSource is set, so
+        /// the grid is bound again once the source holds the rows.
+        /// </summary>
+        private static void BindGrid(DataGridView grid, BindingSource source)
+        {
+            grid.DataSource = null;
+            grid.DataSource = source;
         }
 
         private void AddAccountGroupViewModel(string modeName)

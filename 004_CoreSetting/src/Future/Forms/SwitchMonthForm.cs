@@ -353,6 +353,10 @@ namespace Core.Setting.Future.Forms
             SwitchMonthGroupViewModel groupModel = this.cbSwitchMonthGroup.SelectedItem as SwitchMonthGroupViewModel;
             this.dgvSwitchMonth.Enabled = groupModel != null;
             this._dgvSwitchMonthGroupSource.DataSource = groupModel?.Settings;
+            // Mono's grid maps its columns to the row properties only when its DataSource is set,
+            // so the grid is bound again once the source holds the rows.
+            this.dgvSwitchMonth.DataSource = null;
+            this.dgvSwitchMonth.DataSource = _dgvSwitchMonthGroupSource;
 
             // OnPropertyChanged pushes each keystroke into the group model, so typing a switch
             // time marks the tab dirty at once.
@@ -503,11 +507,15 @@ namespace Core.Setting.Future.Forms
             }
 
             // 解析使用者設定，填入 _switchInventoryModels
+            // The grid is unbound while the list is refilled and bound again after: Mono's grid
+            // fails on rows added under its new row, and maps columns only when it is bound.
+            this.dgvSwitchInventory.DataSource = null;
             foreach (var item in _inventoryGroup)
             {
                 var viewmodel = CreateSwitchInventoryViewModel(item);
                 _switchInventoryModels.Add(viewmodel);
             }
+            this.dgvSwitchInventory.DataSource = _dgvSwitchInventorySource;
             // Clearing and refilling the bound list raised ListChanged, so the flag is reset
             // afterwards and a reload leaves the tab clean.
             ResetSwitchInventoryChanged();

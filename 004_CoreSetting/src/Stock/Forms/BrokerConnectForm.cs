@@ -194,8 +194,8 @@ namespace Core.Setting.Stock.Forms
         private void InitializeForm()
         {
             // For any other kind the grid is view-only. The Enabled and broker-menu click handlers
-            // also check for MultiCharts.
-            if (this._setting.MultiChartsKind != MCKind.MultiCharts)
+            // also check for Profession.
+            if (this._setting.MultiChartsKind != MCKind.Profession)
             {
                 this.dgvConnections.ReadOnly = true;
                 this.dgvConnections.AllowUserToAddRows = false;
@@ -540,7 +540,7 @@ namespace Core.Setting.Stock.Forms
             // Header clicks have a row index of -1.
             if (dgv == null || e.RowIndex < 0) return;
 
-            if (e.ColumnIndex == this.dgvColumn_Enabled.Index && this._setting.MultiChartsKind == MCKind.MultiCharts)
+            if (e.ColumnIndex == this.dgvColumn_Enabled.Index && this._setting.MultiChartsKind == MCKind.Profession)
             {
                 // Clicked on checkbox
                 if (this.dgvConnections[e.ColumnIndex, e.RowIndex].EditedFormattedValue as Boolean? == true)
@@ -564,7 +564,7 @@ namespace Core.Setting.Stock.Forms
                 };
                 form.ShowDialog();
             }
-            else if (e.ColumnIndex == this.dgvColumn_SelBroker.Index && this._setting.MultiChartsKind == MCKind.MultiCharts)
+            else if (e.ColumnIndex == this.dgvColumn_SelBroker.Index && this._setting.MultiChartsKind == MCKind.Profession)
             {
                 this.ShowBrokerSelectMenu(dgv, e.ColumnIndex, e.RowIndex);
             }

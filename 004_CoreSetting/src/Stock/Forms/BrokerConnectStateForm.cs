@@ -218,7 +218,7 @@ namespace Core.Setting.Stock.Forms
 
         private bool CanUserDisconnect(StateFlag flag)
         {
-            if (flag == StateFlag.Login || flag == StateFlag.LoginWithFlex)
+            if (flag == StateFlag.NoResponse || flag == StateFlag.LoginOK)
             {
                 return true;
             }
@@ -309,7 +309,7 @@ namespace Core.Setting.Stock.Forms
             }
 
             /// <summary>
-            /// Recomputed whenever Flag changes. Login, ReadyTrade and LoginWithFlex enable the
+            /// Recomputed whenever Flag changes. NoResponse, ConnectOK and LoginOK enable the
             /// disconnect button; every other flag disables it.
             /// </summary>
             [ChangeDependOn("Flag")]
@@ -319,12 +319,12 @@ namespace Core.Setting.Stock.Forms
                 {
                     switch (_flag)
                     {
-                        case StateFlag.Login:
-                        case StateFlag.ReadyTrade:
-                        case StateFlag.LoginWithFlex:
+                        case StateFlag.NoResponse:
+                        case StateFlag.ConnectOK:
+                        case StateFlag.LoginOK:
                             return true;
-                        case StateFlag.Verifing:
-                        case StateFlag.LostConnect:
+                        case StateFlag.Connecting:
+                        case StateFlag.Disconnect:
                         default:
                             break;
                     }

@@ -51,16 +51,16 @@ namespace Core.Setting.Stock.Forms
                 return;
             }
             string tmpMessage;
-            // Login still counts as in progress. Only ReadyTrade and LoginWithFlex report success,
+            // NoResponse still counts as in progress. Only ConnectOK and LoginOK report success,
             // and any other flag reports failure with the gateway's message.
             switch (flag)
             {
-                case StateFlag.Login:
+                case StateFlag.NoResponse:
                 case StateFlag.Connecting:
                     tmpMessage = "連線中...";
                     break;
-                case StateFlag.ReadyTrade:
-                case StateFlag.LoginWithFlex:
+                case StateFlag.ConnectOK:
+                case StateFlag.LoginOK:
                     tmpMessage = "恭喜! 您的連線測試成功!";
                     tbNote.Text = "";
                     break;

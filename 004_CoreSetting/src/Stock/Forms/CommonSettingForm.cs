@@ -1,4 +1,3 @@
-using Core.Setting.Stock.Forms.Validater;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -285,10 +284,6 @@ namespace Core.Setting.Stock.Forms
         private void btnCmSave_Click(object sender, EventArgs e)
         {
             WriteCommonSetting();
-            // WriteCommonSetting runs first, so subscribers receive the updated _commonSetting.
-            // The event is raised only here, not when saving from the unsaved-changes prompt.
-            if (OnCommonSettingChange != null)
-                OnCommonSettingChange(_commonSetting);
             SaveSetting();
         }
 
@@ -300,6 +295,10 @@ namespace Core.Setting.Stock.Forms
         private void btnLsSave_Click(object sender, EventArgs e)
         {
             WriteLogSetting();
+            // WriteLogSetting runs first, so subscribers see the updated LogPath.
+            // The event is raised only here, not when saving from the unsaved-changes prompt.
+            if (OnCommonSettingChange != null)
+                OnCommonSettingChange(_commonSetting);
             SaveSetting();
         }
 

@@ -85,7 +85,7 @@ namespace Core.Setting.Stock.Forms
             /// This default holds until LoadInventoryCommonSetting copies the stored setting in on
             /// Load.
             /// </summary>
-            private OrderEType _exitType = OrderEType.MITandFOK; 
+            private OrderEType _exitType = OrderEType.Exit; 
             /// <summary>
             /// 舊約平倉單交易型態
             /// </summary>
@@ -102,9 +102,9 @@ namespace Core.Setting.Stock.Forms
                 {
                     switch (ExitType)
                     {
-                        // Only REIT shows its description. Every other value, including the
-                        // default MITandFOK, shows the placeholder text.
-                        case OrderEType.REIT:
+                        // Only Exit, the default, shows its description. Every other value
+                        // shows the placeholder text.
+                        case OrderEType.Exit:
                             return EnumExtension.GetEnumDescription(ExitType);
                         default:
                             return "[舊約平倉單交易型態]";
@@ -596,7 +596,7 @@ namespace Core.Setting.Stock.Forms
                     // on failure.
                     int.TryParse(row.Cells["Quantity"].Value.ToString(), out quantity);
                     inv.Quantity = quantity;
-                    if (inv.Symbol.Market == MarketType.Overseas)
+                    if (inv.Symbol.Market == MarketType.TwStk)
                         inv.Quantity = inv.RealQuantity * 1000;
                     save = true;
                 }
@@ -639,7 +639,7 @@ namespace Core.Setting.Stock.Forms
                 // The key is changed only when no entry exists for the new account, code and kind.
                 // Either way the selection moves to the target.
                 if (inv != null &&
-                    this._setting.GetInventoryState(this._model.Account.ToString(), sym.M_Code, this._model.InventoryKind) == null)
+                    this._setting.GetInventoryState(this._model.Account.AccKey, sym.M_Code, this._model.InventoryKind) == null)
                 {
                     this._setting.ChangeInventoryKey(inv, this._model.Account, new Symbol(this._model.SymbolCode), this._model.InventoryKind);
                 }

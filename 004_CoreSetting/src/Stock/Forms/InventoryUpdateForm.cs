@@ -1,5 +1,4 @@
 using Core.Setting.Inventory;
-using ExtLib.CommBinding;
 using ExtLib.PropertyChanged;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using Core.BusinessLogic.Collections;
-using ExtLib.CommBinding;
 using ExtLib.PropertyChanged;
 using Logger;
 using System;

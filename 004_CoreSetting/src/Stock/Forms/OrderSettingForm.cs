@@ -10,7 +10,6 @@ using Core.BaseBroker;
 using Core.Setting.OrderAccount;
 using Core.Setting.OrderGroupList;
 using Core.Setting.SymbolGroup;
-using Core.Utils;
 
 #endregion
 
@@ -152,8 +151,8 @@ namespace Core.Setting.Stock.Forms
 			InitializeSymbolGroupForm();
 			InitializeOrderAccountListForm();
 
-			// The account-group tab is kept only for MCKind.MasterMarketMC.
-			if (setting.MultiChartsKind != MCKind.MasterMarketMC)
+			// The account-group tab is kept only for MCKind.Profession.
+			if (setting.MultiChartsKind != MCKind.Profession)
 			{
 				tabControl.TabPages.Remove(tabPage4);
 			}
@@ -163,7 +162,7 @@ namespace Core.Setting.Stock.Forms
 		{
 			// Stock is the only market offered.
 			_marketTypes.Clear();
-			_marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.Stock));
+			_marketTypes.Add(new ComboBoxModelExt<MarketType>(MarketType.TwStk));
 
 			_marketOrderTypes.Clear();
 			// Enum.GetValues returns values in ascending numeric order, so each list follows that
@@ -506,7 +505,7 @@ namespace Core.Setting.Stock.Forms
 				//結束DataGridView的編輯作業，解決有時DataGridView的CurrentCell還是正在編輯中的功能
 				this.Validate();
 				// The account tab is removed in the constructor unless MultiChartsKind is
-				// MCKind.MasterMarketMC; its grid is then not visible and is skipped.
+				// MCKind.Profession; its grid is then not visible and is skipped.
 				if (dgvAccountGroup.Visible)
 				{
 					this.dgvAccountGroup.BindingContext[this.dgvAccountGroup.DataSource].EndCurrentEdit();
@@ -1000,12 +999,12 @@ namespace Core.Setting.Stock.Forms
 					UseAutoMarket = group.Value.UseAutoMarket,
 					AutoMarketSeconds = group.Value.AutoMarketSeconds
 				};
-				// The market column offers only MarketType.Stock, so a stored NONE would have no
+				// The market column offers only MarketType.TwStk, so a stored NONE would have no
 				// matching entry; it is shown as Stock instead.
 				if (orderGroup.DefaultSetting.Count > 0
-					&& orderGroup.DefaultSetting[0].Market == MarketType.NONE)
+					&& orderGroup.DefaultSetting[0].Market == MarketType.None)
 				{
-					orderGroup.DefaultSetting[0].Market = MarketType.Stock;
+					orderGroup.DefaultSetting[0].Market = MarketType.TwStk;
 				}
 				_orderGroupModels.Add(orderGroup);
 			}
@@ -1093,9 +1092,9 @@ namespace Core.Setting.Stock.Forms
 				UseDefault = false
 			};
 			newModel.DefaultSetting.Add(CreateOrderSettingViewModel(OrderGroup.DefaultSettingBuildString));
-			if (newModel.DefaultSetting[0].Market == MarketType.NONE)
+			if (newModel.DefaultSetting[0].Market == MarketType.None)
 			{
-				newModel.DefaultSetting[0].Market = MarketType.Stock;
+				newModel.DefaultSetting[0].Market = MarketType.TwStk;
 			}
 
 			_orderGroupModels.Add(newModel);
@@ -2007,7 +2006,7 @@ namespace Core.Setting.Stock.Forms
 				}
 			}
 
-			private MarketType _market = MarketType.Stock;
+			private MarketType _market = MarketType.TwStk;
 			public MarketType Market
 			{
 				get
@@ -2172,7 +2171,7 @@ namespace Core.Setting.Stock.Forms
 				set
 				{
 					_stockMode = value;
-					OnPropertyChanged("StockInOutMode");
+					OnPropertyChanged("StockMode");
 				}
 			}
 
@@ -2259,7 +2258,7 @@ namespace Core.Setting.Stock.Forms
 				}
 			}
 
-			private MarketType _market = MarketType.Stock;
+			private MarketType _market = MarketType.TwStk;
 			public MarketType Market
 			{
 				get
@@ -2363,7 +2362,7 @@ namespace Core.Setting.Stock.Forms
 				}
 			}
 
-			private MarketType _market = MarketType.Stock;
+			private MarketType _market = MarketType.TwStk;
 			public MarketType Market
 			{
 				get

@@ -26,7 +26,7 @@ namespace MCTP.President
         protected override string _DefaultArkID => "ORDER_PS";
 
         public ImplMCTP()
-        : base(MCKind.MC12, CommonRegKey, @"C:\PresidentMC12log\", Resources.PresidentLogo, AppCaption, true, new ETradeModule[1])
+        : base(MCKind.President, CommonRegKey, @"C:\PresidentMC12log\", Resources.PresidentLogo, AppCaption, true, new ETradeModule[1])
         {
 
         }

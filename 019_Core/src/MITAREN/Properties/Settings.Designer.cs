@@ -36,5 +36,17 @@ namespace MITAREN.Properties {
                 this["LoginUser"] = value;
             }
         }
+        
+        /// <summary>
+        /// 授權檢查 (DRMCheck) 網址
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://127.0.0.1/mccheck/DRMCheck.aspx")]
+        public string DRMCheckUrl {
+            get {
+                return ((string)(this["DRMCheckUrl"]));
+            }
+        }
     }
 }

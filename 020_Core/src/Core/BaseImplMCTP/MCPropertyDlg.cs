@@ -1,11 +1,8 @@
 namespace Core.BaseImplMCTP
 {
     using ATPluginInterface;
-    using Core.Extnds;
-    using Core.BaseImpl;
     using Microsoft.Win32;
     using System.Drawing;
-    using Core.WebUrl;
     using System.Windows.Forms;
     using Core.BaseImplMCTP.AP_Side.TraderAdditionalForm;
 

@@ -2,7 +2,6 @@ using ATPluginInterface;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Core.BaseImplMCTP.AP_Side.TraderAdditionalForm;
-using Extnds.WindowSystem;
 
 namespace Core.BaseImplMCTP
 {

@@ -30,10 +30,10 @@ namespace MCTP.President
         #endregion
 
         public ImplMCTP()
-            : base(MCKind.LiteS, CommonRegKey, 
+            : base(MCKind.President, CommonRegKey, 
             @"C:\PresidentMC12log\", 
             TELDEDEX.Properties.Resources.PresidentLogo,
-                AppCaption, true, ETradeModule.FUTURE)
+                AppCaption, true, ETradeModule.Future)
         {
         }
 

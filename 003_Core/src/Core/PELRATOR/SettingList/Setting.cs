@@ -1,14 +1,11 @@
 using Core.BaseBroker;
-using Core.BaseBroker.HttpServer;
 using Core.BusinessLogic.Concession;
 using Core.Setting;
 using Core.Setting.Alarm;
-using Core.Setting.AppServerSetting;
 using Core.Setting.BrokerConnect;
 using Core.Setting.Inventory;
 using Core.Setting.OrderAccount;
 using Core.Setting.OrderGroupList;
-using ExtLib.SimpleLinq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -210,7 +207,7 @@ namespace Core.PELRATOR.SettingList
 
         #region Inventory
 
-        public InventoryState GetInventoryState(string account, string symbol, InventoryKind kind = InventoryKind.Normal)
+        public InventoryState GetInventoryState(string account, string symbol, InventoryKind kind = InventoryKind.Net)
         {
             return _setting.GetInventoryState(account, symbol, kind);
         }
@@ -289,9 +286,9 @@ namespace Core.PELRATOR.SettingList
         {
             this.Base.InfoLog($"接收庫存更新({Base.Type}Setting): OrderID={order.OrderID},RegID={order.RegID}, DealReplyFlag={flag.ToString()}, DealReplyData={deal}, Msg={message}");
 
-            // Only deal and cancel reports reach inventory. Every other reply flag is logged and
+            // Only fills (part or whole) reach inventory. Every other reply flag is logged and
             // dropped.
-            if (flag == DealReplyFlag.DealReport || flag == DealReplyFlag.CancelReport)
+            if (flag == DealReplyFlag.PartDeal || flag == DealReplyFlag.DealOK)
             {
                 if (AllowInventorySymbol(order.Symbol.Market))
                 {
@@ -309,7 +306,7 @@ namespace Core.PELRATOR.SettingList
 
         private bool CheckFutureInventorySymbol(MarketType type)
         {
-            return type == MarketType.TAIFEX || type == MarketType.SGX;
+            return type == MarketType.TwFut || type == MarketType.FrFut;
         }
 
         private bool CheckStockInventorySymbol(string symbolName)
@@ -319,7 +316,7 @@ namespace Core.PELRATOR.SettingList
 
         private bool CheckStockInventorySymbol(MarketType type)
         {
-            return type == MarketType.FPS || type == MarketType.TSE;
+            return type == MarketType.TwStk;
         }
     }
 
@@ -406,7 +403,7 @@ namespace Core.PELRATOR.SettingList
             OrderSetting order = null;
             setting = null;
 
-            Core.Setting.SettingType type = Core.Setting.SettingType.All;
+            Core.Setting.SettingType type = Core.Setting.SettingType.None;
 
             if (groupName.StartsWith("[證]"))
             {
@@ -425,7 +422,7 @@ namespace Core.PELRATOR.SettingList
             foreach (var set in this)
             {
                 var t = set.Value.Base.Type;
-                if (type == Core.Setting.SettingType.All || t == type)
+                if (type == Core.Setting.SettingType.None || t == type)
                 {
                     var groupFullName = groupName;
                     var group = set.Value.OrderGroup(groupFullName);

@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Core.BaseBroker;
+using Core.Setting.Stock.Forms.LogUpload;
 
 namespace Core.Setting.Future.Forms.LogUpload
 {
@@ -79,7 +80,7 @@ namespace Core.Setting.Future.Forms.LogUpload
 
         internal string LogPath
         {
-            set { logPath = value; }
+            set { logPath = string.IsNullOrEmpty(value) ? _setting.DefaultLogPath : value; }
         }
 
         private List<BrokerTypeInfoExtModel> _models = new List<BrokerTypeInfoExtModel>();
@@ -158,6 +159,7 @@ namespace Core.Setting.Future.Forms.LogUpload
         {
             // Lets the sender show this form modally through ShowDialog.
             mailSender.OpenDialog = () => ShowDialog();
+            mailSender.Setting = _setting;
 
             LoadBrokerList();
             InitializeContextMenu();
@@ -347,11 +349,11 @@ namespace Core.Setting.Future.Forms.LogUpload
                 mailSender.setMailSender(txtName.Text, txtTel.Text, txtMail.Text, txtSalesperson.Text,
                                          rbtCheck,
                                          mcKind, txtDescript.Text, false, logPath,
-                                         caption, brokerTypes, Icon, (this.mcKind != MCKind.SmartAPP));
+                                         caption, brokerTypes, Icon, (this.mcKind != MCKind.Profession));
 
                 // If the sender is already busy sending, return without zipping, sending or
                 // closing, so the form stays open with the user's input kept.
-                if (mailSender.mailState_ == enuMailState.Sending) return;
+                if (mailSender.mailState_ == Stock.Forms.LogUpload.enuMailState.Sending) return;
 
                 //代表打開這個Dialog顯示信件內容，並沒有直接寄出。
                 if (!cbDontShow.Checked)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Core.Setting.Stock.Forms.LogUpload;
 
 namespace Core.Setting.Future.Forms.LogUpload
 {

@@ -14,6 +14,10 @@ namespace Core.Setting.Future.Forms.LogUpload
         /// </summary>
         public string LogName = "";
         /// <summary>
+        /// 上傳目的位置(資料夾)
+        /// </summary>
+        public string FtpFolder = "";
+        /// <summary>
         /// 上傳log檔作業Form的建構子
         /// </summary>
         public UploadingLogForm()
@@ -40,7 +44,7 @@ namespace Core.Setting.Future.Forms.LogUpload
             string account = "<FTP_ACCOUNT>";
             string password = "<FTP_PASSWORD>";
             //上傳目的位置
-            string ftpName = @"ftp://logupload.example/array1/AppLogs/" + System.IO.Path.GetFileName(LogName);
+            string ftpName = FtpFolder + System.IO.Path.GetFileName(LogName);
 
             try
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using Core.Setting.Future.Forms.LogUpload;
 
 namespace Core.Setting.Stock.Forms.LogUpload {
     public partial class LogUploadForm : Form {
@@ -88,7 +89,7 @@ namespace Core.Setting.Stock.Forms.LogUpload {
         }
 
         internal string LogPath {
-            set { logPath = value; }
+            set { logPath = string.IsNullOrEmpty(value) ? _setting.DefaultLogPath : value; }
         }
 
         /// <summary>
@@ -99,6 +100,7 @@ namespace Core.Setting.Stock.Forms.LogUpload {
             mailSender.OpenDialog = new MailSender.EventOpenDlg(() => {
                 this.ShowDialog();
             });
+            mailSender.Setting = _setting;
             LoadBrokerList();
             InitializeContextMenu();
             PrintBrokerList();
@@ -237,7 +239,7 @@ namespace Core.Setting.Stock.Forms.LogUpload {
 
                 mailSender.setMailSender(txtName.Text, txtTel.Text, txtMail.Text, txtSalesperson.Text,
                     rbtCheck, mcKind, txtDescript.Text, false, logPath, caption, types.ToArray(), this.Icon,
-                    mcKind != Core.BaseBroker.MCKind.Arbitrager);
+                    mcKind != Core.BaseBroker.MCKind.Profession);
                 if (mailSender.mailState_ != enuMailState.Sending) {
                     if (!cbDontShow.Checked) {
                         ShowMailForm showMailForm = new ShowMailForm();

@@ -16,8 +16,8 @@ namespace Core.Setting.Stock.Forms.LogUpload
 	
 	using Core.BaseBroker;
 	using Core.BaseBroker.Attributes;
+	using Core.Setting.Future.Forms.LogUpload;
 	
-	using ExtLib.SerializationExt;
 	using ExtLib.TypeExt;
 	
 	using Microsoft.Win32;
@@ -36,8 +36,8 @@ namespace Core.Setting.Stock.Forms.LogUpload
 		private SendingMailForm sld;
 		
 		/// <summary>
-		/// The trailing backslash is required because the archive paths are built by plain
-		/// concatenation, not Path.Combine.
+		/// Taken from the setting LogZipPath in setMailSender. The trailing separator is required
+		/// because the archive paths are built by plain concatenation, not Path.Combine.
 		/// </summary>
 		private string zipPath = @"C:\temp\";
 		private string strZipLogName_ = @"Test-12345678.zip";
@@ -64,6 +64,10 @@ namespace Core.Setting.Stock.Forms.LogUpload
 		public string ServicerName;//服務單位
 		public string OrderComponentName;
 		public MCKind mcKind;
+		/// <summary>
+		/// Supplies the SMTP server, the upload folder and the zip folder (HKCU\&lt;regPath&gt;).
+		/// </summary>
+		public BaseSetting Setting;
         
         public bool isOEM;
 		
@@ -135,6 +139,7 @@ namespace Core.Setting.Stock.Forms.LogUpload
 			this.setReceiver();
 			this.setMailContent();
 			this.icon = ic;
+			this.zipPath = Setting.LogZipPath;
 			// For example, mailID "00012345" gives C:\temp\00012345_MC.zip.
 			this.MCzip = zipPath+mailID+"_MC.zip";
 			this.QMzip = zipPath+mailID+"_QM.zip";
@@ -198,6 +203,7 @@ namespace Core.Setting.Stock.Forms.LogUpload
 				// finishes.
 				uploadingLogForm = new UploadingLogForm();
 				uploadingLogForm.LogName = strZipLogName_;
+				uploadingLogForm.FtpFolder = Setting.LogUploadFtp;
 				Thread task = new Thread(uploadingLogForm.UploadFile);
 				task.Start();
 				MailAddress from = new MailAddress("logs@support.example", "FENVIVIA");
@@ -228,12 +234,12 @@ namespace Core.Setting.Stock.Forms.LogUpload
 				message.Body = this.mailContent.ToString();
 				message.ReplyTo = replyTo;
 				
-				client = new SmtpClient("smtp.gmail.com");
+				client = new SmtpClient(Setting.SmtpHost);
 				client.UseDefaultCredentials = false;
-				client.EnableSsl = true;
+				client.EnableSsl = Setting.SmtpEnableSsl;
 				NetworkCredential credential = new NetworkCredential("logs@support.example","<SMTP_PASSWORD>" );     
 				
-				client.Port = 587;
+				client.Port = Setting.SmtpPort;
 				// Each call creates a new client, so a resend attaches exactly one handler to it.
 				client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
 				client.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -537,7 +543,7 @@ namespace Core.Setting.Stock.Forms.LogUpload
 		}
 		
 		public delegate void EventOpenDlg();
-		public event EventOpenDlg OpenDialog;
+		public EventOpenDlg OpenDialog;
 		/// <summary>
 		/// Does nothing when no handler is subscribed.
 		/// </summary>
@@ -613,13 +619,13 @@ namespace Core.Setting.Stock.Forms.LogUpload
 						case EBroker.CapitalSpeedy:
 							this.OrderComponentName = string.Format("群益Speedy零售{0}", runType);
 							break;
-						case EBroker.Obbera:
+						case EBroker.Yuanta:
 							this.OrderComponentName = string.Format("元大零售{0}", runType);
 							break;
-						case EBroker.Concords:
+						case EBroker.Concord:
 							this.OrderComponentName = string.Format("康和零售{0}", runType);
 							break;
-						case EBroker.ZallaBex:
+						case EBroker.ML:
 							this.OrderComponentName = string.Format("元富HTS零售{0}", runType);
 							break;
 						case EBroker.Cathay:
@@ -628,10 +634,10 @@ namespace Core.Setting.Stock.Forms.LogUpload
 						case EBroker.Sors:
 							this.OrderComponentName = string.Format("凱衛Sors下單{0}", runType);
 							break;
-						case EBroker.CalleVik:
+						case EBroker.KGI:
 							this.OrderComponentName = string.Format("凱基零售{0}", runType);
 							break;
-						case EBroker.SyralorBaoNiHK:
+						case EBroker.President:
 							this.OrderComponentName = string.Format("丙興零售{0}", runType);
 							break;
 						case EBroker.SelviNia:
@@ -663,7 +669,7 @@ namespace Core.Setting.Stock.Forms.LogUpload
 					this.bcc.Add(new MailAddress("contact1@broker-a.example","林雅婷"));
 					this.ZipPassword_ = "<ZIP_PASSWORD_CAPITAL>";
 					break;
-				case MCKind.Obbera:
+				case MCKind.Yuanta:
 					this.ServicerName = "元大期貨";
 					OrderComponentName = string.Format("元大期貨{0}", runType);
 					this.mailTo.Add(new MailAddress("desk1@broker-b.example","元大期貨"));
@@ -685,14 +691,14 @@ namespace Core.Setting.Stock.Forms.LogUpload
 					this.bcc.Add(new MailAddress("service@support.example","凱衛資訊"));
 					this.ZipPassword_ = "<ZIP_PASSWORD_ENTRUST>";
 					break;
-				case MCKind.UniPresident:
+				case MCKind.President:
 					this.ServicerName = "丙興期貨";
 					this.OrderComponentName = string.Format("丙興期貨{0}", runType);
 					this.mailTo.Add(new MailAddress("mc@broker-e.example","丙興期貨"));
 					this.bcc.Add(new MailAddress("service@support.example","凱衛資訊"));
 					this.ZipPassword_ = "<ZIP_PASSWORD_UNIPRESIDENT>";
 					break;
-				case MCKind.EVTAVIK:
+				case MCKind.KGI:
 					this.ServicerName = "凱基期貨";
 					this.OrderComponentName = string.Format("凱基期貨{0}", runType);
 					this.mailTo.Add(new MailAddress("rd@broker-f.example","凱基期貨"));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using ATPluginInterface;
-using Core.BaseImpl;
 using IniTool;
 
 namespace Core.BaseImplMCTP.Tools
