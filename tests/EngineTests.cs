@@ -147,7 +147,8 @@ namespace Tests
         {
             using (var key = Registry.CurrentUser.OpenSubKey(RegPath + @"\Future\InventoryGroup"))
             {
-                var name = key.GetValueNames().FirstOrDefault(n => n.StartsWith(Account + "/"));
+                // Other tests' positions of the same account are listed too; only TXF.2701 is this rig's.
+                var name = key.GetValueNames().FirstOrDefault(n => n.StartsWith(Account + "/TXF.2701/"));
                 return name == null ? 0 : int.Parse(key.GetValue(name).ToString());
             }
         }

@@ -125,6 +125,8 @@ namespace Host
         {
             string progId = args.Length > 0 ? args[0] : "MCTP.President.12";
 
+            // The verify API keeps its settings in this folder, which the host's installer makes.
+            System.IO.Directory.CreateDirectory(libOrderVerifyApi.APILib.GetAppDataPath(libOrderVerifyApi.EnBrokerage.EB_PRESIDENT));
             _quote = new QuotePipeServer(BaseImplMCTP.QUOTE_PIPE_NAME);
             _quote.Start();
 
