@@ -46,6 +46,7 @@ namespace Tests
         public EngineRig(Action<RegistryKey, RegistryKey> seed)
         {
             BrokerManager.Manager.RegisterFutureBroker(typeof(TelmeTro.TelmeTro));
+            BrokerFixture.EnsureCertificate();
             // The verify API keeps its settings in this folder, which the product's installer makes.
             Directory.CreateDirectory(libOrderVerifyApi.APILib.GetAppDataPath(libOrderVerifyApi.EnBrokerage.EB_PRESIDENT));
             using (var root = Registry.CurrentUser.CreateSubKey(RegPath))
