@@ -87,7 +87,8 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (f.Visible && step(f))
+                    // Forms of other tests' UI threads are not this dialog's.
+                    if (!f.InvokeRequired && f.Visible && step(f))
                         return;
                 }
             };
@@ -125,11 +126,11 @@ namespace Tests
                         login.BeginInvoke(new Action(() => Call(login, "labelLogin_Click")));
                         return true;
                     }
-                    if (step == 1 && login == null)
+                    // The message box the refusal is shown in (Mono's keeps its text in msgbox_text).
+                    var text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (step == 1 && text != null)
                     {
-                        // The message box the refusal is shown in (Mono's keeps its text in msgbox_text).
-                        var text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        shown = (string)text?.GetValue(f) ?? string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text));
+                        shown = (string)text.GetValue(f);
                         step = 2;
                         f.Close();
                         return true;
