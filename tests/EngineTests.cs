@@ -40,6 +40,7 @@ namespace Tests
         public readonly List<(int ID, int Qty)> Deals = new List<(int, int)>();
         public readonly List<string> AccountLists = new List<string>();
         private Control _ui;
+        private volatile bool _disposed;
 
         public EngineRig() : this(null) { }
 
@@ -84,8 +85,13 @@ namespace Tests
                     error = e;
                 }
                 ready.Set();
-                if (error == null)
-                    Application.Run();
+                // Under Mono, Application.ExitThread ends the loop of the process's first UI thread,
+                // not this one's, so this thread pumps its messages itself until Dispose.
+                while (error == null && !_disposed)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
@@ -156,7 +162,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() => Application.ExitThread());
+            _disposed = true;
         }
     }
 

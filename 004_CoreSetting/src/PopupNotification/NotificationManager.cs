@@ -7,11 +7,14 @@ namespace PopupNotification
 {
     /// <summary>
     /// Small toasts in the lower right corner of the screen. A toast is shown for the given
-    /// milliseconds, or until it is closed when that is 0. It is shown on the UI thread of an
-    /// open form when there is one, else on a thread of its own.
+    /// milliseconds, or until it is closed when that is 0. Every toast is marshalled to one UI
+    /// thread, started with the first toast, whichever thread asks for it.
     /// </summary>
     public static class NotificationManager
     {
+        private static readonly object _lock = new object();
+        private static Control _uiThread;
+
         public static void Information(string message, int milliseconds)
         {
             Show(message, null, milliseconds, SystemIcons.Information);
@@ -34,16 +37,30 @@ namespace PopupNotification
 
         private static void Show(string message, string title, int milliseconds, Icon icon)
         {
-            Form owner = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
-            if (owner != null && owner.IsHandleCreated && !owner.IsDisposed)
+            UiThread().BeginInvoke(new Action(() => new NotificationForm(message, title, milliseconds, icon).Show()));
+        }
+
+        private static Control UiThread()
+        {
+            lock (_lock)
             {
-                owner.BeginInvoke(new Action(() => new NotificationForm(message, title, milliseconds, icon).Show()));
-                return;
+                if (_uiThread == null)
+                {
+                    ManualResetEvent ready = new ManualResetEvent(false);
+                    Thread thread = new Thread(() =>
+                    {
+                        _uiThread = new Control();
+                        _uiThread.CreateControl();
+                        ready.Set();
+                        Application.Run();
+                    });
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.IsBackground = true;
+                    thread.Start();
+                    ready.WaitOne();
+                }
+                return _uiThread;
             }
-            Thread thread = new Thread(() => Application.Run(new NotificationForm(message, title, milliseconds, icon)));
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
         }
 
         private class NotificationForm : Form
